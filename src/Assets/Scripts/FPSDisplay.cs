@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour {
+
+	float deltaTime = 0.0f;
+
+	void Update()
+	{
+		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+	}
+	
+	void OnGUI()
+	{
+		int w = Screen.width, h = Screen.height;
+		
+		GUIStyle style = new GUIStyle();
+		style.alignment = TextAnchor.LowerLeft;
+		style.fontSize = h * 2 / 50;
+		style.normal.textColor = Color.white;
+		
+		float msec = deltaTime * 1000.0f;
+		float fps = 1.0f / deltaTime;
+		string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);	
+
+		Rect rect = new Rect(0, h - 20, w, h * 2 / 100);
+		GUI.Label(rect, text, style);
+	}
+	
+	
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+public class ItemPositionInfo {
+
+    public ItemSpawnInfo itemInfo;
+
+    public Transform itemInstance;
+
+    public int timeToLive;
+
+}
