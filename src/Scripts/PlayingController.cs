@@ -158,7 +158,7 @@ public class PlayingController : GameStateController {
 		}
 
 		
-		StageController.Instance.DestroyProjectiles();
+		StageController.Instance.DestroyProjectiles(false);
 
 		skipStage = PowerupsManager.Instance.IsPowerupActive(PowerupType.SKIP_STAGE);
 
@@ -167,7 +167,7 @@ public class PlayingController : GameStateController {
 	IEnumerator ContinueGame() {
 		AudioController.Instance.ResetMusicVolume();
 
-		CameraController.Instance.HitAnimation(0.6f);
+		CameraController.Instance.HitAnimation(0.6f, iTween.EaseType.linear);
 		stageCtrl.GetItemSpawner().DestroyInstances();
 
 		playerCtrl.RestartPlayer();
@@ -195,7 +195,7 @@ public class PlayingController : GameStateController {
 		stageCtrl.ResetBonusMultiplier();
 
 		if(Constants.GAME_MODE == GameMode.STAGES && stageCtrl.SelectedStageNum != 1) {
-			stageCtrl.SelectStage(1);
+			stageCtrl.SelectStage(1, true);
 		}
 		else {
 			stageCtrl.RestartStage();
@@ -212,7 +212,7 @@ public class PlayingController : GameStateController {
 		hudCtrl.Show();
 
 		if(Constants.GAME_MODE == GameMode.STAGES) {
-			AudioController.Instance.PlayGameMusic(stageCtrl.SelectedStageRealIndex);
+			AudioController.Instance.PlayGameMusic(stageCtrl.SelectedStageRealIndex, 0f);
 		}
 		else {
 			changeMusicCount++;
@@ -220,7 +220,7 @@ public class PlayingController : GameStateController {
 				changeMusicCount = 0;
 				currentMusicLoop++;
 			}
-			AudioController.Instance.PlayGameMusic(currentMusicLoop);
+			AudioController.Instance.PlayGameMusic(currentMusicLoop, 0f);
 		}
 
 		AudioController.Instance.PlayPowerUp();

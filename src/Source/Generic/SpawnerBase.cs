@@ -236,7 +236,7 @@ public class SpawnerBase : MonoBehaviour
 	{
 		GameStateInfo gameInfo = GameStateManager.Instance.GetGameInfo();
 
-		if (!spawning || gameInfo.PlayingTutorial || gameInfo.CurrentState != GameState.PLAYING) return;
+		if (!spawning || gameInfo.PlayingTutorial || gameInfo.CurrentState != GameStateType.PLAYING) return;
 
 		// espera hasta inicio de la oleada
 		if (currentDelayToWave >= 0)

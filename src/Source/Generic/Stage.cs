@@ -26,7 +26,7 @@ public class Stage : MonoBehaviour
 	{
 		GameStateInfo gameInfo = GameStateManager.Instance.GetGameInfo();
 
-		if (gameInfo.CurrentState != GameState.PLAYING)
+		if (gameInfo.CurrentState != GameStateType.PLAYING)
 		{
 			highscoreAnimation.StartAnimation();
 		}

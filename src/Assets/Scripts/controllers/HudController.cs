@@ -76,7 +76,7 @@ public class HudController : MonoBehaviour
 		
 		if (powerupsButton != null)
 		{
-			if (info.CurrentState == GameState.RUNNING && !info.PlayingTutorial &&  powerupsButton.bgColorAnimation.IsPlayingAnim())
+			if (info.CurrentState == GameStateType.PLAYING && !info.PlayingTutorial &&  powerupsButton.bgColorAnimation.IsPlayingAnim())
 			{
 				powerupsButton.bgColorAnimation.StopAnimation();
 			}

@@ -103,10 +103,10 @@ public class BonusStageController : MonoBehaviour {
     {
         CameraController.Instance.ResetZoom();
 
-        tileTop.Init(0.5f, -0.2f - initialSeparation * tileHeight + yOffset, tileWidth);
+        tileTop.Init(0.5f, -0.2f - initialSeparation * tileHeight + yOffset, tileWidth, null);
         tileTop.ShowSpikes(true);
         tileTop.ShowStripes(true);
-        tileBottom.Init(0.5f, 1.2f + yOffset, tileWidth);
+        tileBottom.Init(0.5f, 1.2f + yOffset, tileWidth, null);
         tileBottom.ShowStripes(true);
 
         tileTopAnim = tileTop.GetRelativeScreenAnimator();

@@ -6,7 +6,7 @@ public class BonecrusherPowerup : Powerup
     {
         base.Equip();
 
-		if (GameStateManager.Instance.GetGameInfo().CurrentState != GameState.RUNNING) return;
+		if (GameStateManager.Instance.GetGameInfo().CurrentState != GameStateType.PLAYING) return;
 
             PlayerInstanceController instance = PlayerController.Instance.GetPlayerInstance();
 			switch (this.type)
@@ -46,7 +46,7 @@ public class BonecrusherPowerup : Powerup
 		else if (this.type == PowerupType.SKIP_STAGE)
 		{
 			GameStateInfo gameInfo = GameStateManager.Instance.GetGameInfo();
-			return base.IsLocked() || (gameInfo.CurrentState == GameState.RUNNING && !(gameInfo.StageNum < StageController.Instance.MaxStageNum()));
+			return base.IsLocked() || (gameInfo.CurrentState == GameStateType.PLAYING && !(gameInfo.StageNum < StageController.Instance.MaxStageNum()));
 		}
 		else
 		{

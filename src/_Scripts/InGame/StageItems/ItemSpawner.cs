@@ -80,7 +80,7 @@ public class ItemSpawner : MonoBehaviour
     public void Spawn()
     {
         if (!isActive) return;
-        if (GameStateManager.Instance.GetGameInfo().CurrentState != InGameState.PLAYING) return;
+        if (GameStateManager.Instance.GetGameInfo().CurrentState != GameStateType.PLAYING) return;
         
         SpawnNow(); 
     }
@@ -383,7 +383,7 @@ public class ItemSpawner : MonoBehaviour
      		{
   				// Check availability in this mode
    				// and if the state enables the capacity to spawn this item type
-  				if ((itemInfo.availableInMainMode || Constants.GAME_MODE != GameMode.Main)
+  				if ((itemInfo.availableInMainMode || Constants.GAME_MODE != GameMode.MAIN)
   					&& GameStateManager.Instance.CanSpawnItem(itemInfo.type))
   				{
  					// We get the item!

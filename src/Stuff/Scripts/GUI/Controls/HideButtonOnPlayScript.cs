@@ -19,7 +19,7 @@ public class HideButtonOnPlayScript : MonoBehaviour
 	{
 		if (gameStateInfo == null)
 			gameStateInfo = GameStateManager.Instance.GetGameInfo();
-        return gameStateInfo.CurrentState == GameStates.Playing && !gameStateInfo.PlayingTutorial; //tutorial is a special case where no fade out/in is desired
+        return gameStateInfo.CurrentState == GameStateType.PLAYING && !gameStateInfo.PlayingTutorial; //tutorial is a special case where no fade out/in is desired
 	}
 	
 	
@@ -28,7 +28,7 @@ public class HideButtonOnPlayScript : MonoBehaviour
         if (gameStateInfo == null)
             gameStateInfo = GameStateManager.Instance.GetGameInfo();
 
-        if (gameStateInfo.CurrentState != GameStates.Playing) return;
+        if (gameStateInfo.CurrentState != GameStateType.PLAYING) return;
 		
 		if (IsPlaying())
 			Hide();

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// A prefab to preload into the PoolManager2: how many instances, and whether its pool reuses them (ReusablePool).
+/// </summary>
+public class PoolPreloaderInfo
+{
+	public GameObject prefab;
+	public int count;
+	public bool reuseObjects;
+}
