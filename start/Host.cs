@@ -92,22 +92,31 @@ public static class Host
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
+    // The active object of that name (Instantiate's copies answer to it too).
     public static GameObject Find(string name)
     {
-        return EngineHost.SceneObjects().FirstOrDefault(o => o.activeInHierarchy && o.name == name);
+        return EngineHost.SceneObjects().FirstOrDefault(o => o.activeInHierarchy && Name(o) == name);
     }
 
-    // Each active text with its object's name, then each clickable object.
+    static string Name(GameObject o)
+    {
+        return o.name.Replace("(Clone)", "");
+    }
+
+    // Each text on screen with its object's name, then each clickable object on screen.
     public static string Show()
     {
         var sb = new System.Text.StringBuilder();
-        var active = EngineHost.SceneObjects().Where(o => o.activeInHierarchy).ToList();
+        int seen = 0;
+        foreach (Camera cam in Camera.allCameras)
+            seen |= cam.cullingMask;
+        var active = EngineHost.SceneObjects().Where(o => o.activeInHierarchy && (seen & (1 << o.layer)) != 0).ToList();
         foreach (GameObject o in active)
         {
             foreach (string text in Texts(o))
-                sb.AppendLine(o.name + ": " + text.Replace("\n", " | "));
+                sb.AppendLine(Name(o) + ": " + text.Replace("\n", " | "));
         }
-        var clickable = active.Where(Clickable).Select(o => o.name).ToList();
+        var clickable = active.Where(Clickable).Select(Name).ToList();
         if (clickable.Count > 0)
             sb.AppendLine("clickable: " + string.Join(", ", clickable));
         return sb.ToString();

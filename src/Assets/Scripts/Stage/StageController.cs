@@ -473,7 +473,7 @@ public class StageController : MonoBehaviour
         }
 
         // ToComplete/Completed
-        if (showingMenu && ((Constants.GAME_SCORE_MODE != GameScoreMode.HIGHSCORE)) && info.Unlocked && info.ScoreToComplete > 0 && info.ScoreToComplete < int.MaxValue+0)
+        if (showingMenu && ((Constants.GAME_SCORE_MODE == GameScoreMode.HIGHSCORE)) && info.Unlocked && info.ScoreToComplete > 0 && info.ScoreToComplete < int.MaxValue+0)
         {
             if (stageHighscoreMode && (info.Highscore >= info.ScoreToComplete))
             {

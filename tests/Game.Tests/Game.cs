@@ -1,0 +1,84 @@
+// Drives the program as its user does: the start's scene and commands, on a fresh temp --data folder.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Game : IDisposable
+{
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    public Game()
+    {
+        Console.SetOut(output);
+        Start();
+    }
+
+    // A start of the program, as a new process would make it: the game's static events are unset.
+    public Game Start()
+    {
+        foreach (Assembly asm in new[] { typeof(GameStateManager).Assembly, typeof(EngineHost).Assembly })
+            foreach (Type t in asm.GetTypes().Where(t => !t.ContainsGenericParameters))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly)
+                        f.SetValue(null, null);
+        UM_ShareUtility.Shares.Clear();
+        UM_InAppPurchaseManager.TestPaysPurchases = false;
+        Host.Start(Data, 1);
+        return this;
+    }
+
+    public Game Run(params string[] commands)
+    {
+        foreach (string c in commands)
+            Host.Run(c);
+        return this;
+    }
+
+    // Frames until the condition holds; false when it didn't within the time.
+    public bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds; t += EngineHost.FrameTime)
+        {
+            if (condition())
+                return true;
+            Host.Frames(1);
+        }
+        return condition();
+    }
+
+    // Frames until the run ends: the player standing still is killed by a shutting column.
+    public GameStateType Die()
+    {
+        Assert.True(RunUntil(() => Info.CurrentState != GameStateType.PLAYING, 60));
+        return Info.CurrentState;
+    }
+
+    // From the splash to the main menu.
+    public Game ToMainMenu()
+    {
+        Run("wait 8");
+        Assert.Equal(GameStateType.MAIN_MENU, Info.CurrentState);
+        return this;
+    }
+
+    public string Show() { return Host.Show(); }
+
+    public string Output { get { return output.ToString(); } }
+
+    public GameStateInfo Info { get { return GameStateManager.Instance.GetGameInfo(); } }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Assert.DoesNotContain("Error:", Output);
+        if (Directory.Exists(Data))
+            Directory.Delete(Data, true);
+    }
+}
