@@ -40,7 +40,7 @@ public static class Host
                 Frames(1);
                 break;
             case "click":
-                GameObject go = Find(args[1]);
+                GameObject go = Find(args[1], args.Length > 2 ? int.Parse(args[2]) : 1);
                 if (go == null)
                 {
                     Console.WriteLine("no active object named " + args[1]);
@@ -92,10 +92,10 @@ public static class Host
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
-    // The active object of that name (Instantiate's copies answer to it too).
-    public static GameObject Find(string name)
+    // The nth active object of that name (Instantiate's copies answer to it too).
+    public static GameObject Find(string name, int nth = 1)
     {
-        return EngineHost.SceneObjects().FirstOrDefault(o => o.activeInHierarchy && Name(o) == name);
+        return EngineHost.SceneObjects().Where(o => o.activeInHierarchy && Name(o) == name).Skip(nth - 1).FirstOrDefault();
     }
 
     static string Name(GameObject o)
@@ -110,7 +110,7 @@ public static class Host
         int seen = 0;
         foreach (Camera cam in Camera.allCameras)
             seen |= cam.cullingMask;
-        var active = EngineHost.SceneObjects().Where(o => o.activeInHierarchy && (seen & (1 << o.layer)) != 0).ToList();
+        var active = EngineHost.SceneObjects().Where(o => o.activeInHierarchy && (seen & (1 << o.layer)) != 0 && !Hidden(o)).ToList();
         foreach (GameObject o in active)
         {
             foreach (string text in Texts(o))
@@ -120,6 +120,16 @@ public static class Host
         if (clickable.Count > 0)
             sb.AppendLine("clickable: " + string.Join(", ", clickable));
         return sb.ToString();
+    }
+
+    // Hidden by the game while still active: a button it hid (animated away), a renderer it switched off.
+    static bool Hidden(GameObject o)
+    {
+        Renderer r = o.GetComponent<Renderer>();
+        if (r != null && !r.enabled)
+            return true;
+        ButtonBase b = o.GetComponentInParent<ButtonBase>();
+        return b != null && !b.visible;
     }
 
     static IEnumerable<string> Texts(GameObject o)

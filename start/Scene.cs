@@ -70,7 +70,7 @@ public static partial class Scene
 
         Camera main = Add<Camera>("MainCamera", null, "MainCamera");
         main.orthographic = true;
-        main.orthographicSize = 5;
+        main.orthographicSize = 50;
         main.transform.position = new Vector3(0, 0, -10);
         main.cullingMask = ~LayerMask.GetMask("UI", "HUD");
         MainCam = main.gameObject.AddComponent<CameraController>();
@@ -81,7 +81,7 @@ public static partial class Scene
         hitEffect.target.SetActive(false);
         StaticCam = Add<Camera>("StaticCamera", null, "StaticCamera");
         StaticCam.orthographic = true;
-        StaticCam.orthographicSize = 5;
+        StaticCam.orthographicSize = 50;
         StaticCam.transform.position = new Vector3(0, 0, -10);
         StaticCam.cullingMask = main.cullingMask;
         MainCam.staticCamera = StaticCam;

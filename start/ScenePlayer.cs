@@ -43,18 +43,20 @@ public static partial class Scene
     static Transform MakePlayer()
     {
         GameObject go = Obj("Player", null, "Player", "Player");
-        Box(go, new Vector3(0.4f, 1.2f, 2)).center = new Vector3(0, 0.65f, 0);
+        Box(go, new Vector3(4, 12, 2)).center = new Vector3(0, 6.5f, 0);
         PlayerInstanceController player = go.AddComponent<PlayerInstanceController>();
         player.deathOnGroundCollision = true;
-        player.flyingPositionOffset = new Vector3(0, 0.6f, 0);
+        player.flyingPositionOffset = new Vector3(0, 6, 0);
 
         player.skull = Obj("Skull", go.transform).transform;
         player.flyingAnimation = Add<FloatingMov>("Fly", player.skull);
         player.flyingAnimation.enabled = false;
+        player.flyingAnimation.maxMovement = 2;
+        player.flyingAnimation.speed = 10;
         player.skinSprite = Add<SpriteRenderer>("Face", player.flyingAnimation.transform);
-        player.skinSprite.transform.localPosition = new Vector3(0, 0.6f, 0);
+        player.skinSprite.transform.localPosition = new Vector3(0, 6, 0);
         player.helmetSprite = Add<SpriteRenderer>("Helmet", player.flyingAnimation.transform);
-        player.helmetSprite.transform.localPosition = new Vector3(0, 0.9f, -0.01f);
+        player.helmetSprite.transform.localPosition = new Vector3(0, 9, -0.01f);
         player.helmetExplosion = player.helmetSprite.gameObject.AddComponent<ExplosionController>();
         player.helmetExplosion.explosionPrefab = Burst("HelmetPieces");
         player.helmetExplosion.destroyOnFinish = false;
@@ -83,6 +85,7 @@ public static partial class Scene
         StraightMov2 fall = go.AddComponent<StraightMov2>();
         fall.moving = false;
         fall.direction = Vector3.down;
+        fall.speed = 100;
         MovDiscreteController2 mov = go.AddComponent<MovDiscreteController2>();
         mov.cam = MainCam.GetComponent<Camera>();
         mov.backward = new[] { player.helmetSprite.transform, player.shadow };

@@ -13,9 +13,9 @@ public static partial class Scene
         BuildBackgrounds();
 
         GameObject warningObj = Obj("TileWarning", null, "TileWarning");
-        warningObj.transform.position = new Vector3(0, 3.5f, -2);
+        warningObj.transform.position = new Vector3(0, 35, -2);
         TileWarning tileWarning = warningObj.AddComponent<TileWarning>();
-        tileWarning.warning = Quad("Warning", warningObj.transform, Vector3.zero, Vector3.one).gameObject;
+        tileWarning.warning = Quad("Warning", warningObj.transform, Vector3.zero, new Vector3(10, 10, 1)).gameObject;
         tileWarning.warning.AddComponent<RelativeScreenSize>();
 
         Stage = Add<StageController>("StageController", null, "StageController");
@@ -57,23 +57,23 @@ public static partial class Scene
     {
         Transform menu = Stage.menuContainer = Obj("StageMenu", Stage.transform).transform;
         menu.localPosition = new Vector3(0, 0, -1);
-        Stage.menuSelectedTitle = Stage.menuSelectedTitleAnim = MenuText("StageTitle", menu, 3.2f);
-        Stage.menuSelectedSubtitle = Stage.menuSelectedSubtitleAnim = MenuText("StageLines", menu, 2.5f);
-        Stage.menuSelectedInfoAnim = MenuText("UnlockHelp", menu, 1.6f);
-        Stage.menuArrowLeftBtn = Arrow("LeftArrow", menu, "<", -2.2f);
-        Stage.menuArrowRightBtn = Arrow("RightArrow", menu, ">", 2.2f);
+        Stage.menuSelectedTitle = Stage.menuSelectedTitleAnim = MenuText("StageTitle", menu, 32);
+        Stage.menuSelectedSubtitle = Stage.menuSelectedSubtitleAnim = MenuText("StageLines", menu, 25);
+        Stage.menuSelectedInfoAnim = MenuText("UnlockHelp", menu, 16);
+        Stage.menuArrowLeftBtn = Arrow("LeftArrow", menu, "<", -22);
+        Stage.menuArrowRightBtn = Arrow("RightArrow", menu, ">", 22);
         Stage.menuArrowLeft = Stage.menuArrowLeftBtn.transform;
         Stage.menuArrowRight = Stage.menuArrowRightBtn.transform;
         Stage.menuLock = Obj("StageLock", menu).transform;
         Stage.menuLock.gameObject.AddComponent<SpriteRenderer>().sprite = (Sprite)Art(typeof(Sprite), "StageLock");
-        Stage.menuBest = InfoButton("StageBest", menu, "MAX_SCORE", -1.4f);
+        Stage.menuBest = InfoButton("StageBest", menu, "MAX_SCORE", -14);
         Stage.menuBestNum = Text("StageBestNum", Stage.menuBest.transform);
-        Stage.menuBestNum.transform.localPosition = new Vector3(0, -0.7f, 0);
-        Stage.menuToComplete = InfoButton("StageGoal", menu, "GOAL", 1.4f);
+        Stage.menuBestNum.transform.localPosition = new Vector3(0, -7, 0);
+        Stage.menuToComplete = InfoButton("StageGoal", menu, "GOAL", 14);
         Stage.menuToCompleteNum = Text("StageGoalNum", Stage.menuToComplete.transform);
-        Stage.menuToCompleteNum.transform.localPosition = new Vector3(0, -0.7f, 0);
-        Stage.menuCompleted = InfoButton("StageCompleted", menu, "STAGE_CLEAR", -1.4f);
-        Stage.menuCompletedRight = InfoButton("StageGoalCompleted", menu, "STAGE_CLEAR", 1.4f);
+        Stage.menuToCompleteNum.transform.localPosition = new Vector3(0, -7, 0);
+        Stage.menuCompleted = InfoButton("StageCompleted", menu, "STAGE_CLEAR", -14);
+        Stage.menuCompletedRight = InfoButton("StageGoalCompleted", menu, "STAGE_CLEAR", 14);
         Stage.menuLocked = InfoButton("StageLocked", menu, "LOCKED", 0);
     }
 
@@ -88,6 +88,7 @@ public static partial class Scene
     {
         Button b = Btn(name, parent, label);
         b.transform.localPosition = new Vector3(x, 0, 0);
+        b.GetComponent<BoxCollider>().size = new Vector3(10, 10, 1);
         AnimAt(b.textAnim, x);
         return b;
     }
@@ -96,7 +97,7 @@ public static partial class Scene
     static Button InfoButton(string name, Transform parent, string key, float x)
     {
         GameObject go = Obj(name, parent);
-        go.transform.localPosition = new Vector3(x, -2.5f, 0);
+        go.transform.localPosition = new Vector3(x, -25, 0);
         Button b = go.AddComponent<Button>();
         b.visible = false;
         b.textAnim = TextAnim(name, go.transform, key);
@@ -108,9 +109,9 @@ public static partial class Scene
     // The label comes in to x (instead of the screen's middle).
     static void AnimAt(AnimController anim, float x)
     {
-        anim.min_x = x - 1;
+        anim.min_x = x - 10;
         anim.center_x = x;
-        anim.max_x = x + 1;
+        anim.max_x = x + 10;
     }
 
     static MeshRenderer Quad(string name, Transform parent, Vector3 localPos, Vector3 scale)
@@ -125,7 +126,7 @@ public static partial class Scene
 
     static ColorAnimation Glow(string name, Transform parent, Vector3 localPos)
     {
-        ColorAnimation anim = Quad(name, parent, localPos, new Vector3(6, 10, 1)).gameObject.AddComponent<ColorAnimation>();
+        ColorAnimation anim = Quad(name, parent, localPos, new Vector3(60, 100, 1)).gameObject.AddComponent<ColorAnimation>();
         anim.autostart = false;
         return anim;
     }
@@ -153,7 +154,7 @@ public static partial class Scene
 
     static Transform TilePart(string name, Tile tile, float y)
     {
-        Transform part = Quad(name, tile.transform, new Vector3(0, y, 0), new Vector3(1, 0.1f, 1)).transform;
+        Transform part = Quad(name, tile.transform, new Vector3(0, y, 0), Vector3.one).transform;
         RelativeToObjectSize size = part.gameObject.AddComponent<RelativeToObjectSize>();
         size.reference = tile.transform;
         size.width = 1;
@@ -186,6 +187,10 @@ public static partial class Scene
         ctrl.playerPosition.left = 0.5f;
         ctrl.playerPosition.top = 0.5f;
         ctrl.bgAnimation = Glow("Backdrop", go.transform, new Vector3(0, 0, 6));
+        // below the screen: a player falling off the columns dies there
+        GameObject death = Obj("DeathZone", go.transform, null, "Death");
+        death.transform.localPosition = new Vector3(0, -80, 0);
+        Box(death, new Vector3(1000, 20, 10));
         return Prefab(go).transform;
     }
 
@@ -206,15 +211,18 @@ public static partial class Scene
         Transform floor = Obj("BonusFloor", go.transform).transform;
         bonus.bottomContainer = floor.gameObject;
         bonus.tileBottom = MakeTile("BonusTileBottom", floor, false);
-        bonus.boxSpriteRenderer = SpriteObj("Box", floor, new Vector3(0, 8, -1));
+        bonus.boxSpriteRenderer = SpriteObj("Box", floor, new Vector3(0, 80, -1));
         bonus.box = bonus.boxSpriteRenderer.gameObject;
         bonus.boxExplosion = bonus.box.AddComponent<ExplosionController>();
         bonus.boxExplosion.explosionPrefab = explosion;
         bonus.shadow = SpriteObj("BoxShadow", floor, new Vector3(0, 0, -0.5f)).gameObject;
         bonus.boxPosition = Obj("BoxPosition", floor).transform;
-        bonus.boxPosition.localPosition = new Vector3(0, 0.6f, -1);
-        bonus.giftSprite = SpriteObj("Gift", floor, new Vector3(0, 0.6f, -1.5f));
-        bonus.giftSprite.gameObject.AddComponent<FloatingMov>().stopped = true;
+        bonus.boxPosition.localPosition = new Vector3(0, 6, -1);
+        bonus.giftSprite = SpriteObj("Gift", floor, new Vector3(0, 6, -1.5f));
+        FloatingMov giftFloat = bonus.giftSprite.gameObject.AddComponent<FloatingMov>();
+        giftFloat.stopped = true;
+        giftFloat.maxMovement = 2;
+        giftFloat.speed = 10;
         bonus.particles = Add<ParticleSystem>("GiftParticles", floor).gameObject;
 
         GameObject coins = Obj("CoinsGift");
@@ -251,7 +259,7 @@ public static partial class Scene
 
     static Renderer Layer(string name, Transform parent, float z, float speed)
     {
-        MeshRenderer r = Quad(name, parent, new Vector3(0, 0, z), new Vector3(6, 10, 1));
+        MeshRenderer r = Quad(name, parent, new Vector3(0, 0, z), new Vector3(60, 100, 1));
         r.gameObject.AddComponent<ScrollingTexture>().speed = new Vector2(speed, 0);
         return r;
     }
@@ -325,7 +333,7 @@ public static partial class Scene
         SpriteRenderer r = SpriteObj(name, null, Vector3.zero);
         GameObject go = r.gameObject;
         go.AddComponent<PoolableBehaviour>();
-        Box(go, new Vector3(0.5f, 0.6f, 2)).center = new Vector3(0, 0.4f, 0);
+        Box(go, new Vector3(5, 6, 2)).center = new Vector3(0, 4, 0);
         T item = go.AddComponent<T>();
         item.type = type;
         item.scoreBonus = score;

@@ -53,11 +53,53 @@ public sealed class Game : IDisposable
         return condition();
     }
 
-    // Frames until the run ends: the player standing still is killed by a shutting column.
+    // Frames until the run ends: once the tutorial is over, the player standing still is killed by a shutting column.
     public GameStateType Die()
     {
+        Assert.True(Play(() => !Info.PlayingTutorial, 60));
         Assert.True(RunUntil(() => Info.CurrentState != GameStateType.PLAYING, 60));
         return Info.CurrentState;
+    }
+
+    // Plays as a user would until the condition holds: every few frames the player hops toward the
+    // widest open column (in the tutorial, toward the item it shows), never into a shut one.
+    public bool Play(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds; t += 5 * EngineHost.FrameTime)
+        {
+            if (condition())
+                return true;
+            Hop();
+            Host.Frames(5);
+        }
+        return condition();
+    }
+
+    void Hop()
+    {
+        PlayerInstanceController player = PlayerController.Instance.GetPlayerInstance();
+        if (player == null || Info.CurrentState != GameStateType.PLAYING)
+            return;
+        var columns = UnityEngine.Object.FindObjectsOfType<TilePair>().Where(p => !p.closed && !p.isBackground)
+            .OrderBy(p => p.transform.position.x).ToList();
+        if (columns.Count == 0)
+            return;
+        float height = player.GetComponent<BoxCollider>().bounds.size.y * 1.2f;
+        Func<int, float> gap = i =>
+        {
+            Tile top = columns[i].GetComponentsInChildren<Tile>().FirstOrDefault(x => x.isTopTile);
+            return top == null ? float.MaxValue : top.GetComponent<BoxCollider>().bounds.min.y - columns[i].GetFloorPosition().position.y;
+        };
+        Func<float, int> nearest = x => Enumerable.Range(0, columns.Count)
+            .OrderBy(i => Mathf.Abs(columns[i].transform.position.x - x)).First();
+        int here = nearest(player.transform.position.x);
+        Collectable item = UnityEngine.Object.FindObjectsOfType<Collectable>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+        int goal = Info.PlayingTutorial && item != null ? nearest(item.transform.position.x)
+            : Enumerable.Range(0, columns.Count).OrderByDescending(i => gap(i) - Mathf.Abs(i - here) * 0.01f).First();
+        if (goal < here && gap(here - 1) > height)
+            Run("key LeftArrow");
+        else if (goal > here && gap(here + 1) > height)
+            Run("key RightArrow");
     }
 
     // From the splash to the main menu.

@@ -67,14 +67,16 @@ public class GameStateTests
             Assert.Equal(GameStateType.GAME_OVER, game.Die());
             Assert.Equal(1, GameStatePrefs.GetTotalDeaths());
 
-            game.Run("wait 1", "key Return", "wait 1");
+            game.Run("wait 4", "key Return");
+            Assert.True(game.RunUntil(() => game.Info.CurrentState == GameStateType.PLAYING, 3));
             game.Info.Score = Constants.MIN_SCORE_TO_CONTINUE;
             Assert.Equal(GameStateType.CONTINUE_MENU, game.Die());
+            int score = game.Info.Score;
             for (int i = 1; i <= Constants.CONTINUE_MAX_INAROW; i++)
             {
                 Manager.ContinueGame(true);
                 Assert.Equal(GameStateType.PLAYING, game.Info.CurrentState);
-                Assert.Equal(Constants.MIN_SCORE_TO_CONTINUE, game.Info.Score);
+                Assert.Equal(score, game.Info.Score);
                 Manager.PlayerDeath();
                 game.Run("wait 2");
                 Assert.Equal(i < Constants.CONTINUE_MAX_INAROW ? GameStateType.CONTINUE_MENU : GameStateType.GAME_OVER, game.Info.CurrentState);
@@ -92,8 +94,9 @@ public class GameStateTests
             game.Info.Score = Constants.MIN_SCORE_TO_CONTINUE;
             Assert.Equal(GameStateType.CONTINUE_MENU, game.Die());
             Assert.Equal(Constants.CONTINUE_MIN_COST, Manager.GetContinueCost());
+            int coins = Manager.GetTotalCoins();
             Manager.ContinueGame();
-            Assert.Equal(Constants.CONTINUE_MIN_COST * 2, Manager.GetTotalCoins());
+            Assert.Equal(coins - Constants.CONTINUE_MIN_COST, Manager.GetTotalCoins());
             Assert.Equal(GameStateType.PLAYING, game.Info.CurrentState);
 
             Manager.PlayerDeath();
@@ -101,7 +104,7 @@ public class GameStateTests
             Assert.False(Manager.CanBuyContinue());
             Manager.ContinueGame();
             Assert.Equal(GameStateType.CONTINUE_MENU, game.Info.CurrentState);
-            Assert.Equal(Constants.CONTINUE_MIN_COST * 2, Manager.GetTotalCoins());
+            Assert.Equal(coins - Constants.CONTINUE_MIN_COST, Manager.GetTotalCoins());
         }
     }
 
