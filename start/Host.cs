@@ -135,7 +135,7 @@ public static class Host
     static IEnumerable<string> Texts(GameObject o)
     {
         foreach (var t in o.GetComponents<TMPro.TextMeshPro>())
-            if (t.enabled && !string.IsNullOrEmpty(t.text))
+            if (t.enabled && t.color.a > 0 && !string.IsNullOrEmpty(t.text))
                 yield return t.text;
         foreach (var t in o.GetComponents<TextMesh>())
             if (!string.IsNullOrEmpty(t.text))

@@ -15,6 +15,8 @@ public static partial class Scene
     public static AudioController Audio;
     public static BackgroundController Background;
     public static GameObject Services;
+    // the menus and the HUD are seen by cameras of their own, away from the stage's physics
+    public static readonly Vector3 MenuOrigin = new Vector3(1000, 0, 0), HudOrigin = new Vector3(2000, 0, 0);
 
     // stage part (SceneStage.cs)
     public static StageController Stage;
@@ -53,6 +55,7 @@ public static partial class Scene
         GameState = Add<GameStateManager>("GameState");
         SkinsManager skins = GameState.gameObject.AddComponent<SkinsManager>();
         SkinsContainer = skins.skinsContainer = Obj("Skins", GameState.transform).transform;
+        skins.defaultHelmetOffset = new Vector3(0, 9, -0.01f);
         Blank(skins);
         PowerupsManager powerups = GameState.gameObject.AddComponent<PowerupsManager>();
         PowerupsContainer = powerups.powerupsContainer = Obj("Powerups", GameState.transform).transform;
@@ -88,7 +91,7 @@ public static partial class Scene
         Camera menu = Add<Camera>("MenuCamera");
         menu.orthographic = true;
         menu.orthographicSize = 5;
-        menu.transform.position = new Vector3(0, 0, -10);
+        menu.transform.position = MenuOrigin + new Vector3(0, 0, -10);
         menu.cullingMask = LayerMask.GetMask("UI");
         MenuCam = menu.gameObject.AddComponent<CameraBaseController>();
 

@@ -13,7 +13,7 @@ public static partial class Scene
         Menus = Add<MenusController>("Menus", null, "Menus");
         Menus.menuCamera = MenuCam;
         Transform root = Menus.transform;
-        root.position = new Vector3(0, 0, -5);
+        root.position = MenuOrigin + new Vector3(0, 0, -5);
         Menus.commonMenu = BuildCommonMenu(root);
 
         // main menu
@@ -22,10 +22,11 @@ public static partial class Scene
         main.playButton = MenuBtn("PlayButton", t, "PLAY", 0, 1.5f);
         main.playButton2 = MenuBtn2("PlayButton2", t, null, 0, 1.5f);
         main.stagesButton = MenuBtn("StagesButton", t, "STAGES", 0, 0.5f);
+        FadeTextScript randomLockText = FadeText("RandomLockText", t, null, 0, -1.1f); // awake before its button hides it
         main.randomButton = MenuBtn("RandomButton", t, "RANDOM", 0, -0.5f);
         main.randomButton.lockImg = Obj("RandomLock", main.randomButton.transform);
         main.randomButton.lockImg.AddComponent<SpriteRenderer>().sprite = (Sprite)Art(typeof(Sprite), "RandomLock");
-        main.randomButton.lockHelp = FadeText("RandomLockText", main.randomButton.lockImg.transform, null, 0, -0.6f);
+        main.randomButton.lockHelp = randomLockText;
         main.randomButton.lockImg.SetActive(false);
         main.creditsButton = MenuBtn("CreditsButton", t, "CREDITS", 0, -4.5f);
         main.skinsButtonInstantiator = Placed("SkinsButton", t, "SKINS", -1.4f, -1.6f, true);
@@ -115,7 +116,7 @@ public static partial class Scene
         menu.noButton = MenuBtn("NoButton", menu.transform, "NO_THANKS", 0, -1.5f);
 
         ContinueController state = Add<ContinueController>("ContinueState");
-        state.transform.position = new Vector3(0, 0, -5);
+        state.transform.position = MenuOrigin + new Vector3(0, 0, -5);
         state.menuCtrl = menu;
         state.explosionControlller = Add<ExplosionController>("ContinueExplosion", state.transform);
         state.explosionControlller.transform.localPosition = new Vector3(0, -2.5f, 0);

@@ -36,6 +36,7 @@ public static partial class Scene
         skin.nameKey = nameKey;
         skin.name = name;
         skin.locked = locked;
+        skin.helmetOffset = new Vector3(0, 9, -0.01f);
         return skin;
     }
 
@@ -125,6 +126,7 @@ public static partial class Scene
     static TextMeshPro BuildHud()
     {
         Hud = Obj("Hud", null, "HUD", "HUD").AddComponent<HudController>();
+        Hud.transform.position = HudOrigin;
         Transform t = Hud.transform;
         Camera cam = Hud.hudCamera = Add<Camera>("HudCamera", t);
         cam.cullingMask = LayerMask.GetMask("HUD");

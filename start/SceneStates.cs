@@ -7,6 +7,7 @@ public static partial class Scene
     static void BuildStates()
     {
         SplashController splash = Obj("Splash", null, null, "UI").AddComponent<SplashController>();
+        splash.transform.position = MenuOrigin;
         splash.bg = Obj("SplashBackground", splash.transform).transform;
         splash.logo = Add<AnimController>("Logo", splash.transform);
         splash.logo.obj = splash.logo.gameObject;

@@ -72,7 +72,9 @@ namespace UnityEngine
         public static void Click(GameObject go)
         {
             s_ClickNext = go;
-            Camera cam = Camera.main;
+            Camera cam = null;
+            foreach (Camera c in Camera.allCameras)
+                if ((c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth)) cam = c;
             if (cam != null) Input.s_MousePosNext = cam.WorldToScreenPoint(go.transform.position);
             Input.s_MouseOnce = true;
         }

@@ -61,8 +61,9 @@ public sealed class Game : IDisposable
         return Info.CurrentState;
     }
 
-    // Plays as a user would until the condition holds: every few frames the player hops toward the
-    // widest open column (in the tutorial, toward the item it shows), never into a shut one.
+    // Plays as a user would until the condition holds: every few frames the player hops toward an item
+    // on a column that won't shut this time (the columns stand still in the tutorial and while they
+    // wait for a score), else toward the nearest such column, never into one that will shut.
     public bool Play(Func<bool> condition, float seconds)
     {
         for (float t = 0; t < seconds; t += 5 * EngineHost.FrameTime)
@@ -93,12 +94,20 @@ public sealed class Game : IDisposable
         Func<float, int> nearest = x => Enumerable.Range(0, columns.Count)
             .OrderBy(i => Mathf.Abs(columns[i].transform.position.x - x)).First();
         int here = nearest(player.transform.position.x);
-        Collectable item = UnityEngine.Object.FindObjectsOfType<Collectable>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
-        int goal = Info.PlayingTutorial && item != null ? nearest(item.transform.position.x)
-            : Enumerable.Range(0, columns.Count).OrderByDescending(i => gap(i) - Mathf.Abs(i - here) * 0.01f).First();
-        if (goal < here && gap(here - 1) > height)
+        float shuts = columns.Min(c => c.separation);
+        bool still = Info.PlayingTutorial || Info.WaitingForScore;
+        Func<int, bool> safe = i => gap(i) > height && (still || columns[i].separation > shuts);
+        int[] safeColumns = Enumerable.Range(0, columns.Count).Where(safe).ToArray();
+        if (safeColumns.Length == 0)
+            return;
+        int[] items = UnityEngine.Object.FindObjectsOfType<Collectable>().Where(c => c.gameObject.activeInHierarchy)
+            .Select(c => nearest(c.transform.position.x)).Where(safe).ToArray();
+        int goal = (items.Length > 0 ? items : safeColumns).OrderBy(i => Mathf.Abs(i - here)).First();
+        // standing on a column that will shut, any open way out will do
+        Func<int, bool> step = i => safe(here) ? safe(i) : gap(i) > height;
+        if (goal < here && step(here - 1))
             Run("key LeftArrow");
-        else if (goal > here && gap(here + 1) > height)
+        else if (goal > here && step(here + 1))
             Run("key RightArrow");
     }
 
