@@ -92,10 +92,12 @@ public static class Host
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
-    // The nth active object of that name (Instantiate's copies answer to it too).
+    // The nth active object of that name (Instantiate's copies answer to it too; a button's label, named
+    // as its button, doesn't count).
     public static GameObject Find(string name, int nth = 1)
     {
-        return EngineHost.SceneObjects().Where(o => o.activeInHierarchy && Name(o) == name).Skip(nth - 1).FirstOrDefault();
+        return EngineHost.SceneObjects().Where(o => o.activeInHierarchy && Name(o) == name
+            && (o.transform.parent == null || Name(o.transform.parent.gameObject) != name)).Skip(nth - 1).FirstOrDefault();
     }
 
     static string Name(GameObject o)

@@ -213,7 +213,6 @@ public static partial class Scene
         menu.costPanel = Spot("CostPanel", t, 0, -1.6f);
         menu.costNumber = Text("UnlockCost", menu.costPanel.transform);
         menu.costErrorText = FadeText("CostError", t, "ERROR_NOT_ENOUGH_COINS", 0, -2.8f);
-        menu.costErrorText.gameObject.SetActive(false);
         menu.sliderContainer = Spot("SkinsSliderPlace", t, 0, 0.5f).transform;
         menu.sliderSettings.separationOffset = 1.8f;
 
