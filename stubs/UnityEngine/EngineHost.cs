@@ -15,7 +15,6 @@ namespace UnityEngine
 
         static bool s_QuitSent;
         static GameObject s_ClickNext;
-        static MonoBehaviour[] s_MouseDownOn;
         static GameObject s_MouseDownObject;
 
         // a fresh world: no objects, time 0, input cleared, default layers, seeded Random, PlayerPrefs from dataPath
@@ -90,7 +89,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in World.Behaviours())
                 if (mb.m_Started && !mb.m_Destroyed && mb.isActiveAndEnabled) mb.Message("Update", null);
             foreach (MonoBehaviour mb in World.Behaviours()) mb.RunCoroutines(false);
-            foreach (MonoBehaviour mb in World.Behaviours()) mb.RunInvokes();
             foreach (MonoBehaviour mb in World.Behaviours())
                 if (mb.m_Started && !mb.m_Destroyed && mb.isActiveAndEnabled) mb.Message("LateUpdate", null);
             Physics.Step();

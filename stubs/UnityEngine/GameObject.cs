@@ -39,7 +39,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool isStatic { get; set; }
 
         internal bool IsPrefab
         {
@@ -232,7 +231,6 @@ namespace UnityEngine
                 if (go.activeInHierarchy && Transform.MatchesPath(go.transform, name)) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in World.LiveObjects())
@@ -246,16 +244,5 @@ namespace UnityEngine
                 if (go.activeInHierarchy && go.m_Tag == tag) list.Add(go);
             return list.ToArray();
         }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            go.AddComponent<BoxCollider>();
-            return go;
-        }
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -76,7 +76,6 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(KeyOf(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(KeyOf(name)); }
-        public static bool anyKey { get { return s_Held.Count > 0 || s_Mouse; } }
         public static bool anyKeyDown { get { return s_Down.Count > 0 || s_MouseDown; } }
 
         static KeyCode KeyOf(string name)
@@ -106,7 +105,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
         public static Vector3 mousePosition { get { return s_MousePos; } }
-        public static bool mousePresent { get { return false; } }
 
         public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
         public static float GetAxisRaw(string axisName)
@@ -128,9 +126,7 @@ namespace UnityEngine
             return v;
         }
 
-        public static bool GetButton(string buttonName) { return Button(buttonName, GetKey, s_Mouse); }
         public static bool GetButtonDown(string buttonName) { return Button(buttonName, GetKeyDown, s_MouseDown); }
-        public static bool GetButtonUp(string buttonName) { return Button(buttonName, GetKeyUp, s_MouseUp); }
         static bool Button(string name, Func<KeyCode, bool> key, bool mouse)
         {
             switch (name)
@@ -154,9 +150,6 @@ namespace UnityEngine
             TouchPhase phase = s_MouseDown ? TouchPhase.Began : !s_Mouse ? TouchPhase.Ended : delta.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary;
             return new Touch { fingerId = 0, position = pos, deltaPosition = s_MouseDown ? Vector2.zero : delta, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase };
         }
-        public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
-        public static bool multiTouchEnabled { get; set; }
-        public static bool touchSupported { get { return true; } }
     }
 
     public enum KeyCode

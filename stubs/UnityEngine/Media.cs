@@ -1,5 +1,5 @@
-// Stand-ins for UnityEngine's audio (AudioSource, AudioClip, AudioListener), Animation/AnimationClip/
-// AnimationState/Animator and ParticleSystem: plain holders of their values; no sound, nothing drawn.
+// Stand-ins for UnityEngine's audio (AudioSource, AudioClip), Animation/AnimationClip/
+// AnimationState and ParticleSystem: plain holders of their values; no sound, nothing drawn.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,19 +10,12 @@ namespace UnityEngine
     {
         float m_Length;
         public float length { get { return m_Length; } }
-        public int samples { get { return (int)(m_Length * frequency); } }
         public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip { name = name, channels = channels, frequency = frequency, m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
         }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     // plays in unscaled time: isPlaying holds while the clip lasts (always when looping)
@@ -34,11 +27,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
-        public float spatialBlend { get; set; }
-        public float panStereo { get; set; }
-        public int priority { get; set; } = 128;
         [NonSerialized] bool m_Playing, m_Paused;
         [NonSerialized] float m_Start, m_PausedAt;
 
@@ -61,12 +49,10 @@ namespace UnityEngine
         }
         public void Play() { m_Playing = true; m_Paused = false; m_Start = Time.unscaledTime; }
         public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); m_Start += delay; }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { m_Playing = false; m_Paused = false; }
         public void Pause() { if (m_Playing && !m_Paused) { m_Paused = true; m_PausedAt = Time.unscaledTime; } }
-        public void UnPause() { if (m_Paused) { m_Paused = false; m_Start += Time.unscaledTime - m_PausedAt; } }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
@@ -79,9 +65,7 @@ namespace UnityEngine
         float m_Length;
         public AnimationClip() { }
         public float length { get { return m_Length; } }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
     }
 
     public class AnimationState
@@ -93,9 +77,7 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float length { get { return clip == null ? 0f : clip.length; } }
         public float time { get { return m_Playing ? (Time.time - m_Start) * speed : 0f; } set { m_Start = Time.time - (speed != 0f ? value / speed : 0f); } }
-        public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
         public bool enabled { get { return m_Playing; } set { m_Playing = value; } }
-        public float weight { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
     }
 
@@ -103,7 +85,6 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         [NonSerialized] Dictionary<string, AnimationState> m_States;
 
@@ -122,8 +103,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { AnimationState s; return States.TryGetValue(name, out s) ? s : null; } }
         public void AddClip(AnimationClip c, string newName) { States[newName] = new AnimationState { clip = c, name = newName, wrapMode = c.wrapMode }; }
-        public void RemoveClip(string name) { States.Remove(name); }
-        public int GetClipCount() { return States.Count; }
         public IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
 
         bool Running(AnimationState s)
@@ -149,30 +128,8 @@ namespace UnityEngine
         }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
         public void Stop() { foreach (AnimationState s in States.Values) s.m_Playing = false; }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.m_Playing = false; }
-        public void Rewind() { foreach (AnimationState s in States.Values) s.m_Start = Time.time; }
-        public void Sample() { }
-    }
-
-    public class RuntimeAnimatorController : Object { }
-
-    public class Animator : Behaviour
-    {
-        readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
-        public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public void SetTrigger(string name) { m_Params[name] = true; }
-        public void ResetTrigger(string name) { m_Params.Remove(name); }
-        public void SetBool(string name, bool value) { m_Params[name] = value; }
-        public bool GetBool(string name) { object v; return m_Params.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public void SetFloat(string name, float value) { m_Params[name] = value; }
-        public float GetFloat(string name) { object v; return m_Params.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public void SetInteger(string name, int value) { m_Params[name] = value; }
-        public int GetInteger(string name) { object v; return m_Params.TryGetValue(name, out v) && v is int ? (int)v : 0; }
-        public void Play(string stateName) { }
-        public void Play(string stateName, int layer) { }
     }
 
     public class ParticleSystem : Component
@@ -186,14 +143,7 @@ namespace UnityEngine
             public float size { get { return startSize; } set { startSize = value; } }
             public Color32 startColor { get; set; }
             public Color32 color { get { return startColor; } set { startColor = value; } }
-            public float remainingLifetime { get; set; }
             public float startLifetime { get; set; }
-        }
-
-        public struct EmissionModule
-        {
-            internal ParticleSystem m_System;
-            public bool enabled { get { return m_System.m_Emission; } set { m_System.m_Emission = value; } }
         }
 
         internal bool m_Emission = true;
@@ -208,16 +158,12 @@ namespace UnityEngine
         public float startLifetime { get; set; } = 5f;
         public float startRotation { get; set; }
         public Color startColor { get; set; } = Color.white;
-        public float emissionRate { get; set; } = 10f;
-        public float playbackSpeed { get; set; } = 1f;
         public float time { get; set; }
         public int maxParticles { get; set; } = 1000;
         public bool enableEmission { get { return m_Emission; } set { m_Emission = value; } }
-        public EmissionModule emission { get { return new EmissionModule { m_System = this }; } }
         public int particleCount { get { return m_Particles.Length; } }
 
         public bool isPlaying { get { return m_Playing; } }
-        public bool isStopped { get { return !m_Playing; } }
         public bool isPaused { get; private set; }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_Playing = true; isPaused = false; if (withChildren) foreach (ParticleSystem c in Children()) c.Play(false); }
@@ -230,8 +176,6 @@ namespace UnityEngine
         public void Simulate(float t) { }
         public void Simulate(float t, bool withChildren) { }
         public void Simulate(float t, bool withChildren, bool restart) { }
-        public void Emit(int count) { }
-        public bool IsAlive() { return m_Playing; }
         public int GetParticles(Particle[] particles)
         {
             int n = Math.Min(particles.Length, m_Particles.Length);
@@ -249,6 +193,4 @@ namespace UnityEngine
             foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p;
         }
     }
-
-    public class ParticleSystemRenderer : Renderer { }
 }

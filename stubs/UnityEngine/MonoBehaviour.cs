@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: messages found by name, the lifecycle, Invoke and coroutines.
+// Stand-in for UnityEngine.MonoBehaviour: messages found by name, the lifecycle and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,11 +10,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool m_Awoken, m_Started, m_EnabledCalled;
         [NonSerialized] internal List<Coroutine> m_Coroutines = new List<Coroutine>();
-        [NonSerialized] internal List<InvokeEntry> m_Invokes = new List<InvokeEntry>();
-
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message) { Debug.Log(message); }
 
         // ---- lifecycle ----
         internal void Refresh()
@@ -91,37 +86,8 @@ namespace UnityEngine
             return true;
         }
 
-        // ---- Invoke ----
-        internal class InvokeEntry { public string name; public float time; public float rate; }
-
-        public void Invoke(string methodName, float time)
-        {
-            m_Invokes.Add(new InvokeEntry { name = methodName, time = Time.time + time, rate = -1f });
-        }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            m_Invokes.Add(new InvokeEntry { name = methodName, time = Time.time + time, rate = repeatRate });
-        }
-        public void CancelInvoke() { m_Invokes.Clear(); }
-        public void CancelInvoke(string methodName) { m_Invokes.RemoveAll(e => e.name == methodName); }
-        public bool IsInvoking() { return m_Invokes.Count > 0; }
-        public bool IsInvoking(string methodName) { return m_Invokes.Exists(e => e.name == methodName); }
-
-        internal void RunInvokes()
-        {
-            if (m_Invokes.Count == 0) return;
-            foreach (InvokeEntry e in m_Invokes.ToArray())
-            {
-                if (m_Destroyed) return;
-                if (!m_Invokes.Contains(e) || Time.time < e.time) continue;
-                if (e.rate > 0f) e.time += e.rate; else m_Invokes.Remove(e);
-                Message(e.name, null);
-            }
-        }
-
         // ---- coroutines ----
-        public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
             foreach (Handler h in Methods(GetType(), methodName))
@@ -131,15 +97,19 @@ namespace UnityEngine
                 {
                     object[] args = h.parameter == null ? null : new object[] { value };
                     var routine = (IEnumerator)World.Invoke(h.method, this, args);
-                    return routine == null ? null : Begin(routine, methodName);
+                    return routine == null ? null : Begin(routine);
                 }
             }
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
             return null;
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
-        Coroutine Begin(IEnumerator routine, string methodName)
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in m_Coroutines.ToArray()) co.Stop();
+        }
+
+        Coroutine Begin(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (m_GameObject == null || !m_GameObject.activeInHierarchy || !m_GameObject.InScene)
@@ -147,24 +117,10 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine(this, routine, methodName);
+            var co = new Coroutine(this, routine);
             m_Coroutines.Add(co);
             co.Advance();
             return co;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in m_Coroutines.ToArray()) if (co.m_Root == routine) co.Stop();
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) routine.Stop(); }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in m_Coroutines.ToArray()) if (co.m_MethodName == methodName) co.Stop();
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in m_Coroutines.ToArray()) co.Stop();
         }
 
         internal void RunCoroutines(bool endOfFrame)
@@ -186,41 +142,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_Until;
-        public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
         enum Wait { Frame, Seconds, EndOfFrame, Routine }
 
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
-        internal readonly string m_MethodName;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         Wait m_Wait;
@@ -228,11 +155,9 @@ namespace UnityEngine
         float m_Until;
         Coroutine m_WaitOn;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator root)
         {
             m_Owner = owner;
-            m_Root = root;
-            m_MethodName = methodName;
             m_Stack.Push(root);
         }
 

@@ -78,8 +78,6 @@ namespace UnityEngine
             object v;
             return s_Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
         }
-        public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (s_Values.Remove(key)) Write(); }
         public static void DeleteAll() { s_Values.Clear(); Write(); }
         public static void Save() { Write(); }
     }

@@ -177,7 +177,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in mb.m_Coroutines.ToArray()) co.m_Done = true;
             mb.m_Coroutines.Clear();
-            mb.m_Invokes.Clear();
         }
     }
 }
