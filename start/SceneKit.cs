@@ -152,6 +152,14 @@ public static partial class Scene
         return b;
     }
 
+    // The text comes in from the left to x (instead of the screen's middle) and leaves to the right.
+    public static void AnimAt(AnimController anim, float x, float spread)
+    {
+        anim.min_x = x - spread;
+        anim.center_x = x;
+        anim.max_x = x + spread;
+    }
+
     // A ColorAnimation over its own renderer, as the buttons' and menus' highlight animations.
     public static ColorAnimation ColorAnim(string name, Transform parent, bool autostart = false)
     {

@@ -396,7 +396,7 @@ public static partial class Scene
         b.visible = false;
         b.textAnim = TextAnim(name, go.transform, key ?? text ?? "");
         LocalizeLabel((TextMeshAnimController)b.textAnim, key);
-        ComeInAt(b.textAnim, go.transform.position.x);
+        AnimAt(b.textAnim, go.transform.position.x, 6);
         return b;
     }
 
@@ -405,7 +405,7 @@ public static partial class Scene
         Button2 b = Btn2(name, parent, key ?? "", visible);
         b.transform.localPosition = new Vector3(x, y, 0);
         LocalizeLabel((TextMeshAnimController)b.animController, key);
-        ComeInAt(b.animController, b.transform.position.x);
+        AnimAt(b.animController, b.transform.position.x, 6);
         return b;
     }
 
@@ -447,7 +447,7 @@ public static partial class Scene
     {
         TextMeshAnimController text = TextAnim(name, parent);
         text.transform.localPosition = new Vector3(x, y, 0);
-        ComeInAt(text, text.transform.position.x);
+        AnimAt(text, text.transform.position.x, 6);
         text.gameObject.SetActive(false);
         return text;
     }
@@ -474,14 +474,6 @@ public static partial class Scene
     {
         if (key != null)
             label.gameObject.AddComponent<LocalizeText>().key = key;
-    }
-
-    // The text comes in from the left of the screen to x and leaves to the right.
-    static void ComeInAt(AnimController anim, float x)
-    {
-        anim.min_x = x - 6;
-        anim.center_x = x;
-        anim.max_x = x + 6;
     }
 
     static GameObject Spot(string name, Transform parent, float x, float y)

@@ -89,7 +89,7 @@ public static partial class Scene
         Button b = Btn(name, parent, label);
         b.transform.localPosition = new Vector3(x, 0, 0);
         b.GetComponent<BoxCollider>().size = new Vector3(10, 10, 1);
-        AnimAt(b.textAnim, x);
+        AnimAt(b.textAnim, x, 10);
         return b;
     }
 
@@ -102,16 +102,8 @@ public static partial class Scene
         b.visible = false;
         b.textAnim = TextAnim(name, go.transform, key);
         b.textAnim.gameObject.AddComponent<LocalizeText>().key = key;
-        AnimAt(b.textAnim, x);
+        AnimAt(b.textAnim, x, 10);
         return b;
-    }
-
-    // The label comes in to x (instead of the screen's middle).
-    static void AnimAt(AnimController anim, float x)
-    {
-        anim.min_x = x - 10;
-        anim.center_x = x;
-        anim.max_x = x + 10;
     }
 
     static MeshRenderer Quad(string name, Transform parent, Vector3 localPos, Vector3 scale)

@@ -219,9 +219,6 @@ namespace UnityEngine
         public Font font { get; set; }
         public int fontSize { get; set; }
         public Color color { get; set; } = Color.white;
-        public TextAnchor anchor { get; set; }
-        public float lineSpacing { get; set; } = 1f;
-        public bool richText { get; set; } = true;
     }
 
     public class TextMesh : Component
@@ -230,9 +227,6 @@ namespace UnityEngine
         public Font font { get; set; }
         public int fontSize { get; set; }
         public Color color { get; set; } = Color.white;
-        public TextAnchor anchor { get; set; }
-        public float lineSpacing { get; set; } = 1f;
-        public bool richText { get; set; } = true;
     }
 
     public class GUIStyle
@@ -243,7 +237,6 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public Font font { get; set; }
         public GUIStyleState normal { get; set; }
-        public bool richText { get; set; }
     }
     public class GUIStyleState
     {
