@@ -10,6 +10,18 @@ public class PowerupTests
     }
 
     [Fact]
+    public void HelmetIsNotSoldWithTooFewCoins()
+    {
+        using (Game game = new Game())
+        {
+            game.ToMainMenu().Run("click PowersButton", "wait 3", "click BuyButton", "wait 1");
+            Assert.Contains("¡No tienes suficientes monedas!", game.Show());
+            Assert.Equal(0, Helmet().count);
+            Assert.False(GameStatePrefs.GetPowerupBought());
+        }
+    }
+
+    [Fact]
     public void BoughtHelmetTakesOneHitAndIsUsedUpByTheDeath()
     {
         using (Game game = new Game())

@@ -80,6 +80,7 @@ public class SliderMultipleItemsController : MonoBehaviour
             //configure the component used for texts in the items (the title or the error message eg. item locked, require levels...)
             sliderMultipleItem.descriptionText = descriptionText;
             sliderMultipleItem.errorTextColor = errorTextColor;
+            sliderMultipleItem.checkCoinsCost = true;
             sliderMultipleItem.Init(itemToLoad[i], settings.showItemShadows, settings.allowItemFloating, settings.useItemPositionOffset, settings.allowSelection, settings.itemSelectedMaterial, settings.titleFontSize);
             sliderMultipleItem.OnSelectionChanged += HandleOnItemSelectionChanged;
             sliderMultipleItem.OnButtonClick += HandleOnItemButtonClick;
