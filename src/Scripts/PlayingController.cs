@@ -344,6 +344,7 @@ public class PlayingController : GameStateController {
 		yield return null;
 
 		if(playerCtrl.GetPlayerInstance() == null) {
+			changingStage = false;
 			yield break;
 		}
 
@@ -358,6 +359,7 @@ public class PlayingController : GameStateController {
 		yield return new WaitForSeconds(delay + 0.05f);
 
 		if(playerCtrl.GetPlayerInstance() == null) {
+			changingStage = false;
 			yield break;
 		}
 
@@ -402,6 +404,7 @@ public class PlayingController : GameStateController {
 		yield return null;
 
 		if(playerCtrl.GetPlayerInstance() == null) {
+			changingStage = false;
 			yield break;
 		}
 
@@ -414,6 +417,7 @@ public class PlayingController : GameStateController {
 		yield return new WaitForSeconds(delay + 0.05f);
 
 		if(playerCtrl.GetPlayerInstance() == null) {
+			changingStage = false;
 			yield break;
 		}
 

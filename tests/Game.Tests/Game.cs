@@ -61,6 +61,13 @@ public sealed class Game : IDisposable
         return Info.CurrentState;
     }
 
+    // The player rises off the columns only when the stage changes.
+    public static bool PlayerRises()
+    {
+        PlayerInstanceController player = PlayerController.Instance.GetPlayerInstance();
+        return player != null && player.transform.position.y > 1;
+    }
+
     // Plays as a user would until the condition holds: every few frames the player hops toward an item
     // on a column that won't shut this time (the columns stand still in the tutorial and while they
     // wait for a score), else toward the nearest such column, never into one that will shut.

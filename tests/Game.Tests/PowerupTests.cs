@@ -48,4 +48,26 @@ public class PowerupTests
             Assert.Equal(0, Helmet().count);
         }
     }
+
+    [Fact]
+    public void SecondJetpackFliesAfterTheFirstFlightEnded()
+    {
+        using (Game game = new Game())
+        {
+            game.ToMainMenu().Run("key LeftControl+Q", "wait 0.1", "key LeftControl+Q", "click StagesButton", "wait 3", "key Return", "wait 1");
+            Assert.True(game.Play(() => game.Info.StageNum == 2, 180));
+            game.Run("wait 3", "key U", "wait 2", "click BuyButton 4", "wait 1", "click PlayButton", "wait 1");
+            PlayerInstanceController player = PlayerController.Instance.GetPlayerInstance();
+            Assert.True(player.flyingAnimation.enabled);
+            // the second stage lets the player leave its columns: off the edge the jetpack is used
+            for (int i = 0; i < 10 && !player.IsOnAir(); i++)
+                game.Run("key LeftArrow", "wait 0.3");
+            Assert.True(player.IsOnAir());
+            game.Run("key RightArrow", "wait 0.5");
+            Assert.False(player.flyingAnimation.enabled);
+
+            game.Run("key U", "wait 2", "click BuyButton 4", "wait 1", "click PlayButton", "wait 1");
+            Assert.True(player.flyingAnimation.enabled);
+        }
+    }
 }

@@ -27,4 +27,21 @@ public class StageTests
             Assert.Equal(GameStateType.STAGE_SELECTOR, game.Info.CurrentState);
         }
     }
+
+    [Fact]
+    public void StageChangeLeftForTheMainMenuDoesNotBlockTheNextOne()
+    {
+        using (Game game = new Game())
+        {
+            game.ToMainMenu().Run("click StagesButton", "wait 3", "key Return", "wait 1");
+            Assert.True(game.Play(Game.PlayerRises, 180));
+            game.Run("key P", "wait 0.5", "click BackButton", "wait 3");
+            Assert.Equal(GameStateType.MAIN_MENU, game.Info.CurrentState);
+
+            game.Run("click StagesButton", "wait 3", "key Return", "wait 1");
+            Assert.True(game.Play(() => game.Info.StageNum == 2, 180));
+            // the new stage's items are counted from zero, whatever the old stage's items were
+            Assert.DoesNotContain(Global.Instance.itemsToSpawn, item => item.currentCount < 0);
+        }
+    }
 }

@@ -258,6 +258,7 @@ public class PlayerInstanceController : MonoBehaviour
     void OnDestroy()
     {
         Time.timeScale = 1;
+        SkinsManager.Instance.EventChangeSkin -= ChangeSkin;
     }
 
     public void DestroyPlayer()
@@ -348,6 +349,7 @@ public class PlayerInstanceController : MonoBehaviour
                     return;
                 }
                 GameStateManager.Instance.PlayerDeath();
+                dead = true;
                 if (playerController != null)
                 {
                     if (isDeath)
@@ -357,7 +359,6 @@ public class PlayerInstanceController : MonoBehaviour
                     }
                     playerController.KillPlayer();
                     PowerupsManager.Instance.ResetPowerups();
-                    dead = true;
                 }
             }
         }
@@ -385,7 +386,7 @@ public class PlayerInstanceController : MonoBehaviour
     {
         DisablePlayer();
     
-        movCtrl.ForceMoveToTargetPosition();
+        if (movCtrl != null) movCtrl.ForceMoveToTargetPosition();
 
         if (movCtrl != null) movCtrl.SetTargetPos(100);
 
@@ -492,6 +493,7 @@ public class PlayerInstanceController : MonoBehaviour
     {
 
         isFlying = false;
+        isFlyingUsed = false;
         movCtrl.allowFalling = true;
         HudController.Instance.ShowMessage2("POWERUP_LOST_MSG", Color.white, 0f, jetpackPowerup.GetLocalizedName().ToUpper());
         if (flyingAnimation != null)
@@ -555,7 +557,7 @@ public class PlayerInstanceController : MonoBehaviour
 
             skinSprite.transform.localPosition = defaultSkinOffset + skin.positionOffset;
 
-            flyingAnimation.enabled = skin.fly;
+            if (flyingAnimation != null) flyingAnimation.enabled = skin.fly;
         }
     }
 

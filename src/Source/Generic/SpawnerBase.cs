@@ -166,11 +166,11 @@ public class SpawnerBase : MonoBehaviour
 			{
 				if (dir.y < 0)
 				{
-					spawnPos.x = 1f;
+					spawnPos.y = 1f;
 				}
 				else
 				{
-					spawnPos.x = 0f;
+					spawnPos.y = 0f;
 				}
 			}
 		}

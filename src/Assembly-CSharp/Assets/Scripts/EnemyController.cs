@@ -81,6 +81,10 @@ public class EnemyController : MonoBehaviour, IEventObserver {
 
 			OnGunShoot();
 		}
+		// no attack animation will finish the attack
+		if (gunController == null || animationController == null){
+			OnAttackFinish();
+		}
 	}
 
 	private void OnGunShoot () {

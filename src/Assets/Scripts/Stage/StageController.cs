@@ -318,6 +318,7 @@ public class StageController : MonoBehaviour
             Destroy(selectedItemObject.gameObject);
         }
 
+        bool stageChanged = selectedItem != index;
         selectedItem = index;
         selectedItemObject = null;
         Transform prefab = GetPrefabByIndex(selectedItem);
@@ -352,7 +353,7 @@ public class StageController : MonoBehaviour
             }
         }
 
-        if(selectedItem != index)
+        if(stageChanged)
         {
             livesLostInARow = 0;
         }
@@ -831,8 +832,8 @@ public class StageController : MonoBehaviour
         int maxUnlockedNum = 1;
         for(int num = MaxStageNum(), i = 1; i <= num; i++)
         {
-            StageInfo info = GetStageByNum(i);
-            if(!info.Unlocked)
+            // read from the saved game, as a StageInfo is shared by the stages of its prefab
+            if(!GameStatePrefs.GetUnlocked(i))
             {
                 break;
             }

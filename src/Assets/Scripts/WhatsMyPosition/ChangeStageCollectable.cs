@@ -38,7 +38,7 @@ public class ChangeStageCollectable : Collectable
 	private void SpawnItemPath ()
 	{
 		Vector3 screenInitialPos = CameraController.Instance.GetStaticCamera ().ViewportToWorldPoint (new Vector3 (0, 0, 0));
-		float cameraHeight = Camera.main.orthographicSize * 2 * Screen.width / Screen.height; 
+		float cameraHeight = Camera.main.orthographicSize * 2;
 		float endHeight = cameraHeight - (this.transform.position.y - screenInitialPos.y);
 		int bonusToSpawn = 8;
 		int multiplier = StageController.Instance.GetBonusMultiplier();

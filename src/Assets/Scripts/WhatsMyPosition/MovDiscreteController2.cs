@@ -62,7 +62,7 @@ public class MovDiscreteController2 : MonoBehaviour
 	public void SetPositions (List<Transform> pos, bool allowOutOfBounds)
 	{
 		this.positions = pos;
-		this.allowPlayerOutOfBounds = true;
+		this.allowPlayerOutOfBounds = allowOutOfBounds;
 	}
 
 	public void InitPosition ()

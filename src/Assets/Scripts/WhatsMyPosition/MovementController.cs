@@ -114,6 +114,7 @@ public class MovementController : MonoBehaviour
 		if (this.jump && Input.GetKeyDown (KeyCode.UpArrow) && !this.jumping) {
 			// Y movement nullified for the jump, so that jump is always equal (parabolic movement)
 			this.verticalInput = 0;
+			this.verticalMovement = Vector3.zero;
 			gameObject.GetComponent<Rigidbody2D> ().velocity += Vector2.up * 50;
 			this.jumping = true;
 		} else if (Input.GetKeyUp (KeyCode.UpArrow)) {

@@ -50,6 +50,7 @@ public class MovementPhysicalController : MovementBaseController
 		SetMovementVectors ();
 		Jump ();
 		RestrictMovement ();
+		movement = verticalMovement + horizontalMovement;
 		currentOffset += verticalMovement + horizontalMovement;
 
 		rotationY = 0;
@@ -110,5 +111,8 @@ public class MovementPhysicalController : MovementBaseController
 		this.movement.y = verticalInput * this.speed * TimeController.Instance.DeltaTime;
 		// Horizontal movement in left/right direction
 		this.movement.x = horizontalInput * this.speed * TimeController.Instance.DeltaTime;
+		// Movement vectors to be restricted near the world limits
+		this.verticalMovement = new Vector3 (0, this.movement.y, 0);
+		this.horizontalMovement = new Vector3 (this.movement.x, 0, 0);
 	}
 }

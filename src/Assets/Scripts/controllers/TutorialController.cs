@@ -130,6 +130,7 @@ public class TutorialController : MonoBehaviour
         if (gameInfo.PlayingTutorial && gameInfo.CurrentTutorial == TutorialType.COINS && item.type == CollectableType.COIN && firstTimeCoinTutorial)
         {
             StartCoroutine(EnablePlayerInCoinTutorial(0.75f));
+            firstTimeCoinTutorial = false;
         }
     }
 

@@ -133,7 +133,7 @@ public class ItemSpawner : MonoBehaviour
  			}
  			else
  			{
- 				randomPosIndex = (randomPosIndex + 1) % (lastIndex + 1) + startIndex;
+ 				randomPosIndex = (randomPosIndex + 1 - startIndex) % (lastIndex - startIndex + 1) + startIndex;
  			}
      	}
     }
@@ -159,7 +159,9 @@ public class ItemSpawner : MonoBehaviour
     
     private void SpawnMultiplierTutorial(int playerPosIndex)
     {
-   		int multiplierPosIndex = playerPosIndex + 1;
+   		// Multiplier and coin go towards the side with room for both
+   		int dir = playerPosIndex + 2 < positions.Count ? 1 : -1;
+   		int multiplierPosIndex = playerPosIndex + dir;
    		if (ExistsItemOnPosition(multiplierPosIndex))
    		{
 			DestroyItemInstance(positionsState[multiplierPosIndex], true);
@@ -167,7 +169,7 @@ public class ItemSpawner : MonoBehaviour
 		SpawnItem(GetItemIndex(CollectableType.SCORE_MULTIPLIER), multiplierPosIndex, false, true);
 				
 		// Spawn a coin after the multiplier
-		int coinPosIndex = multiplierPosIndex + 1;
+		int coinPosIndex = multiplierPosIndex + dir;
 		if (ExistsItemOnPosition (coinPosIndex)) 
 		{
 			DestroyItemInstance(positionsState[coinPosIndex], true);
@@ -177,23 +179,28 @@ public class ItemSpawner : MonoBehaviour
     
     private void SpawnLoseMultiplierTutorial(int playerPosIndex)
     {
-   		int multiplierPosIndex = playerPosIndex + 1;
+   		// Multiplier and coin go towards the side with room for both
+   		int dir = playerPosIndex + 2 < positions.Count ? 1 : -1;
+   		int multiplierPosIndex = playerPosIndex + dir;
    		if (ExistsItemOnPosition(multiplierPosIndex))
    		{
 			DestroyItemInstance(positionsState[multiplierPosIndex], true);
    		}
 		SpawnItem(GetItemIndex(CollectableType.SCORE_MULTIPLIER), multiplierPosIndex, false, true);
 
-		// Spawn the lose multiplier item
-		int landminePosIndex = 	playerPosIndex - 1;
-		if (ExistsItemOnPosition(landminePosIndex))
+		// Spawn the lose multiplier item on the other side, if there is a platform there
+		int landminePosIndex = 	playerPosIndex - dir;
+		if (landminePosIndex >= 0 && landminePosIndex < positions.Count)
 		{
-			DestroyItemInstance(positionsState[landminePosIndex], true);
+			if (ExistsItemOnPosition(landminePosIndex))
+			{
+				DestroyItemInstance(positionsState[landminePosIndex], true);
+			}
+			SpawnItem(GetItemIndex(CollectableType.LOSE_MULTIPLIER), landminePosIndex, false, true);
 		}
-		SpawnItem(GetItemIndex(CollectableType.LOSE_MULTIPLIER), landminePosIndex, false, true);
 		
 		// Spawn a coin after the multiplier
-		int coinPosIndex = multiplierPosIndex + 1;
+		int coinPosIndex = multiplierPosIndex + dir;
 		if (ExistsItemOnPosition (coinPosIndex)) 
 		{
 			DestroyItemInstance(positionsState[coinPosIndex], true);
@@ -388,9 +395,6 @@ public class ItemSpawner : MonoBehaviour
   				{
  					// We get the item!
  					itemToSpawn = item;
- 				 
- 					// Update counters
- 					itemInfo.currentCount++;
  				
  					break;
   				}
@@ -484,6 +488,8 @@ public class ItemSpawner : MonoBehaviour
      			
 		state.itemInstance = item;
 		state.itemInfo = itemsToSpawn[itemIndex];
+		// Update counters
+		state.itemInfo.currentCount++;
 		state.timeToLive = state.itemInfo.timeToLive;
 		
 		if (OnItemSpawned != null) OnItemSpawned(state.itemInfo);
@@ -569,7 +575,7 @@ public class ItemSpawner : MonoBehaviour
     	// Clean the state manually.. trigger will call OnDestroyItem
     	i.itemInstance = null;
     
-    	if (i.itemInfo != null)
+    	if (i.itemInfo != null && i.itemInfo.currentCount > 0)
      	{
     		i.itemInfo.currentCount--;
     	}
