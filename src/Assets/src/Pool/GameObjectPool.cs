@@ -149,12 +149,12 @@ public class GameObjectPool : Pool<GameObject>
 
     public void DestroyPooledObjects(int count)
     {
-        do
+        while (count > 0 && pool.Count > 0)
         {
             GameObject gameObject = pool.Dequeue();
             GameObject.Destroy(gameObject);
             count--;
 
-        } while (count > 0 && pool.Count > 0);
+        }
     }
 }

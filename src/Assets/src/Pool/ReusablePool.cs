@@ -85,8 +85,6 @@ public class ReusablePool : Pool<GameObject>
             GameObject gameObject = reusePool[reusePool.Count - 1];
 
             this.Put(gameObject);
-
-            returnToReusePool = false;
         }
 
 
@@ -169,12 +167,12 @@ public class ReusablePool : Pool<GameObject>
             {
                 gameObjectPool.PreCreateObjects(objectsToDestroyFromReusePool - pooledCount);
             }
-            else if (objectsToDestroyFromReusePool > 0 && objectsToDestroyFromReusePool < pooledCount)
+            else if (objectsToDestroyFromReusePool < pooledCount)
             {
-                gameObjectPool.DestroyPooledObjects(pooledCount - objectsToDestroyFromReusePool);
+                gameObjectPool.DestroyPooledObjects(pooledCount - Mathf.Max(0, objectsToDestroyFromReusePool));
             }
 
-            int maxPoolObjects = finalCount - pooledCount;
+            int maxPoolObjects = finalCount - gameObjectPool.PooledObjectsCount();
             while (reusePool.Count > maxPoolObjects && reusePool.Count > 0)
             {
                 //remove the most recent first.
