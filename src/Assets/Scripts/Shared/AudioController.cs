@@ -370,8 +370,8 @@ public class AudioController : MonoBehaviour
 
 	public void PauseMusic()
 	{
-		musicIntroPaused = true;
-		musicLoopPaused = true;
+		musicIntroPaused = musicIntro != null && musicIntro.isPlaying;
+		musicLoopPaused = musicLoop != null && musicLoop.isPlaying;
 		if (musicIntro != null && musicIntro.isPlaying)
 		{
 			musicIntro.Pause();
@@ -828,7 +828,7 @@ public class AudioController : MonoBehaviour
 		{
 			PlayOneShot(audioMenu_ButtonPress2, volume);
 		}
-		else if (audioMenu_ButtonPress2 != null && sound == 3)
+		else if (audioMenu_Slice != null && sound == 3)
 		{
 			PlayOneShot(audioMenu_Slice, volume);
 		}
@@ -855,7 +855,7 @@ public class AudioController : MonoBehaviour
 	public void PlayMenuItemTooltip()
 	{
 		float volume = soundSfxVolume;
-		if (audioMenu_ItemSelected != null)
+		if (audioMenu_ItemDeselected != null)
 		{
 			PlayOneShot(audioMenu_ItemDeselected, volume);
 		}
