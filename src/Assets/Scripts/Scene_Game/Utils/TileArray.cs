@@ -110,7 +110,7 @@ public class TileArray : MonoBehaviour {
         pairsReadyToSeparate = 0;
         activePairCount = 0;
 
-        if (isBackground)
+        if (isBackground && !init)
         {
             extraTiles += 8;
         }
@@ -643,7 +643,7 @@ public class TileArray : MonoBehaviour {
         pairId = Mathf.Min(pairId, pairs.Count - 1);
 
         foreach (TilePair p in pairs) {
-            if (pairId == p.pairId) {
+            if (pairs[pairId] == p) {
                 p.Select();
             }
             else {
