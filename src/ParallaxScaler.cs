@@ -75,7 +75,7 @@ public class ParallaxScaler : MonoBehaviour {
             this.tempPos = t.transform.position;
             if (this.relativeToViewport)
             {
-                this.tempPos.z = this.minZ * (tempY - this.minY) + this.maxZ * (this.maxY - tempY);
+                this.tempPos.z = (this.minZ * (tempY - this.minY) + this.maxZ * (this.maxY - tempY)) / (this.maxY - this.minY);
             }
             else
             {

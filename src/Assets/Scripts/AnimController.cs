@@ -246,8 +246,6 @@ public class AnimController : MonoBehaviour
 				               "position", new Vector3 (pMaxX, objToAnim.position.y, objToAnim.position.z),
 				               "time", animStepTime / 2,
 				               "easetype",iTween.EaseType.easeInBack,
-							   "oncompletetarget", gameObject,
-				    		   "oncomplete", "OnCompleteLtoR1",
 				               "delay", animMiddleDelay,
 							   "ignoretimescale", ignoreTimeScale)
 			              );

@@ -34,7 +34,7 @@ public class Rotate : MonoBehaviour {
     {
         if (!this.localRotation)
         {
-            this.transform.Rotate(this.axis.x * angle, this.axis.y * angle, this.axis.z * angle);
+            this.transform.Rotate(this.axis.x * angle, this.axis.y * angle, this.axis.z * angle, Space.World);
         }
         else
         {

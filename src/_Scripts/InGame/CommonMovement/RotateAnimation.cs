@@ -121,7 +121,7 @@ public class RotateAnimation : MonoBehaviour {
     
     private void ThirdAngleCompleted()
     {
-        StartAnim(loopdelay);
+        if (firstAngle != 0 || secondAngle != 0 || thirdAngle != 0) StartAnim(loopdelay);
     }
     
     public void StopAnim()
