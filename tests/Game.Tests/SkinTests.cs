@@ -27,4 +27,18 @@ public class SkinTests
             Assert.Equal(0, GameStateManager.Instance.GetTotalCoins());
         }
     }
+
+    // A menu set up without an unlock button, as the class allows (issue 28).
+    [Fact]
+    public void MenuWithoutAnUnlockButtonShowsTheCostOfALockedSkin()
+    {
+        using (Game game = new Game())
+        {
+            SkinsMenuController menu = Scene.SkinsCtrl.menuCtrl;
+            menu.unlockSkinButton = null;
+            game.ToMainMenu().Run("click SkinsButton", "wait 3", "click RightButton", "wait 1");
+            Assert.True(menu.playButton.IsLocked());
+            Assert.Contains("UnlockCost: 1,500", game.Show());
+        }
+    }
 }

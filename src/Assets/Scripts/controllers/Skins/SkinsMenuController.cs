@@ -287,7 +287,8 @@ public class SkinsMenuController : MenuController {
 	{
 		playButton.SetLocked(item.IsLocked());
 		
-		unlockSkinButton.SetLocked(!item.IsLocked());
+		if(unlockSkinButton != null)
+			unlockSkinButton.SetLocked(!item.IsLocked());
 		
 		costPanel.SetActive(item.IsLocked());
 		
