@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // Powerups: buying with coins, and the helmet in a run (issue 12).
@@ -18,6 +20,21 @@ public class PowerupTests
             Assert.Contains("¡No tienes suficientes monedas!", game.Show());
             Assert.Equal(0, Helmet().count);
             Assert.False(GameStatePrefs.GetPowerupBought());
+        }
+    }
+
+    // The equipment screen makes its items again after a buy (issue 28).
+    [Fact]
+    public void ItemsMadeAgainAfterABuyStandOnceWhereTheyStood()
+    {
+        using (Game game = new Game())
+        {
+            game.ToMainMenu().Run("key LeftControl+Q", "click PowersButton", "wait 3", "click BuyButton", "wait 1");
+            SliderMultipleController slider = Object.FindObjectOfType<SliderMultipleController>();
+            Vector3[] places = slider.GetComponentsInChildren<SliderMultipleItem>().Select(i => i.transform.position).ToArray();
+            slider.Init(new List<IItemToBuy>(PowerupsManager.Instance.GetPowerups()));
+            game.Run("wait 0.1");
+            Assert.Equal(places, slider.GetComponentsInChildren<SliderMultipleItem>().Select(i => i.transform.position).ToArray());
         }
     }
 

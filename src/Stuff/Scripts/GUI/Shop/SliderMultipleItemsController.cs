@@ -67,6 +67,8 @@ public class SliderMultipleItemsController : MonoBehaviour
 
     private void CreateItems(List<IItemToBuy> itemToLoad, TextMeshPro descriptionText, Color errorTextColor)
     {
+        for (int i = 0; i < items.Count; i++)
+            Destroy(items[i].gameObject);
         items.Clear();
 
         for (int i = 0; i < itemToLoad.Count; i++)
@@ -116,7 +118,7 @@ public class SliderMultipleItemsController : MonoBehaviour
 
     private void SetPositions()
     {
-        Vector3 pos = transform.localPosition;
+        Vector3 pos = Vector3.zero;
 
         for (int i = 0; i < items.Count; i++)
         {
