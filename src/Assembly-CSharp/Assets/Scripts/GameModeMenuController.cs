@@ -38,9 +38,11 @@ public class GameModeMenuController : MenuController {
 		
 		mainGameButton.Show();
 		yield return new WaitForSeconds(0.15f);
+		if (!visible) yield break;
 		stagesGameButton.Show();
 
 		yield return new WaitForSeconds(0.15f);
+		if (!visible) yield break;
 
 		randomGameButton.SetLocked(!GameStateManager.Instance.IsRandomModeUnlocked());
 		randomGameButton.Show();

@@ -526,6 +526,7 @@ public class StageController : MonoBehaviour
         float t = menuSelectedSubtitleAnim.AnimateMessage(MsgAnimation.LeftToMiddle);
 
         yield return new WaitForSeconds(t);
+        if (!visible) yield break;
 
         menuArrowLeft.gameObject.SetActive(true);
         menuArrowRight.gameObject.SetActive(true);

@@ -34,9 +34,11 @@ public class StageMenuController : MenuController
 	{
 		ReleaseButtons();
 		yield return new WaitForSeconds(0.2f);
+		if (!visible) yield break;
 
 		backButton.Show();
 		yield return new WaitForSeconds(0.1f);
+		if (!visible) yield break;
 
 		if (playEnabled)
 		{

@@ -43,7 +43,7 @@ public class FadeButtonOnPlayScript : MonoBehaviour {
         if (gameStateInfo == null)
             gameStateInfo = GameStateManager.Instance.GetGameInfo();
 
-        if (gameStateInfo.CurrentState != GameStateType.PLAYING) return;
+        if (gameStateInfo.CurrentState != GameStateType.PLAYING && !fadeOut) return;
 
 		if(IsPlaying()) FadeOut();
 		if(!IsPlaying()) FadeIn();

@@ -28,7 +28,7 @@ public class HideButtonOnPlayScript : MonoBehaviour
         if (gameStateInfo == null)
             gameStateInfo = GameStateManager.Instance.GetGameInfo();
 
-        if (gameStateInfo.CurrentState != GameStateType.PLAYING) return;
+        if (gameStateInfo.CurrentState != GameStateType.PLAYING && visible) return;
 		
 		if (IsPlaying())
 			Hide();

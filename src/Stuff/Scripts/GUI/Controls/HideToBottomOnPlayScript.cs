@@ -33,7 +33,7 @@ public class HideToBottomOnPlayScript : MonoBehaviour
         if (gameStateInfo == null)
             gameStateInfo = GameStateManager.Instance.GetGameInfo();
 
-        if (gameStateInfo.CurrentState != GameStateType.PLAYING) return;
+        if (gameStateInfo.CurrentState != GameStateType.PLAYING && visible) return;
 		
 		if (IsPlaying())
 			Hide();
