@@ -58,7 +58,7 @@ public class SliderMultipleItem : MonoBehaviour
 	void Start()
 	{
 		defaultTitleFontSize = titleText.fontSize;
-		if(button != null)
+		if(button != null && defaultButtonTextFontSize <= 0f)
 		{
 			defaultButtonTextFontSize = button.textMesh.fontSize;
 		}

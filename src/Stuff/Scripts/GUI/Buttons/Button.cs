@@ -44,7 +44,7 @@ public class Button : ButtonBase {
     protected override float ShowButton()
 	{
 		float time = ShowTextAnim(textAnim, 0); //they should have the same animation time, there's no big deal in taking one or another in case they have different ones.
-		Mathf.Max(time, ShowTextAnim(textAnim2, 0)); 
+		time = Mathf.Max(time, ShowTextAnim(textAnim2, 0)); 
         return time;
 	}
 
