@@ -55,13 +55,13 @@ public class ContinueMenuController : MenuController {
 
 		bool existsVideo = VideoAdsController.Instance.ExistsVideoAvailable();
 		bool canBuyContinue = GameStateManager.Instance.CanBuyContinue();
-		yesButton.SetLocked(!canBuyContinue);
 		
 		if (canBuyContinue) {
 			if (!existsVideo){
 				yesButton.animController.center_x = cam.ViewportToWorldPoint(new Vector3(0.5f, 0)).x;
 			}
 			yesButton.SetText(GameStateManager.Instance.GetContinueCost().ToString());
+			yesButton.SetLocked(!canBuyContinue);
 			yesButton.Show();
 			
 			yield return new WaitForSeconds(0.1f);
