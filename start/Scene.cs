@@ -28,7 +28,7 @@ public static partial class Scene
 
     // menus part (SceneMenus.cs): the menus and the state controllers of their states
     public static MenusController Menus;
-    public static PauseController2 Pause;
+    public static PauseController Pause;
     public static PowerupsController PowerupsCtrl;
     public static SkinsController SkinsCtrl;
 

@@ -102,7 +102,7 @@ public static partial class Scene
         menu.title = MenuTitle("PauseTitle", menu.transform, "PAUSE");
         menu.playButton = MenuBtn("PlayButton", menu.transform, "PLAY", 0, 0.5f);
         menu.backButton = MenuBtn("BackButton", menu.transform, "BACK", 0, -0.5f);
-        Pause = Add<PauseController2>("Pause");
+        Pause = Add<PauseController>("Pause");
         Pause.menuCtrl = menu;
         Pause.countdownText = Countdown(Pause.transform);
     }

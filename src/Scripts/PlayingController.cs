@@ -16,7 +16,7 @@ public class PlayingController : GameStateController {
 	public HudController hudCtrl;
 	public StageController stageCtrl;
 
-	public PauseController2 pauseCtrl;
+	public PauseController pauseCtrl;
 	public PowerupsController powerupsCtrl;
 	public SkinsController skinsCtrl;
 

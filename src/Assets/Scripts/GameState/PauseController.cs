@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 
-public class PauseController2 : MonoBehaviour, IMainMenuCallback 
+public class PauseController : MonoBehaviour, IMainMenuCallback 
 {
     public PauseMenuController menuCtrl;
 
