@@ -257,9 +257,9 @@ public class AudioController : MonoBehaviour
 			{
 				audio1 = GetComponent<AudioSource>();
 			}
-			musicIntro = (AudioSource)base.gameObject.AddComponent(typeof(AudioSource));
-			musicLoop = (AudioSource)base.gameObject.AddComponent(typeof(AudioSource));
-			musicLoop2 = (AudioSource)base.gameObject.AddComponent(typeof(AudioSource));
+			musicIntro = gameObject.AddComponent<AudioSource>();
+			musicLoop = gameObject.AddComponent<AudioSource>();
+			musicLoop2 = gameObject.AddComponent<AudioSource>();
 			SetMuteMusic(GameStatePrefs.MusicOff);
 			SetMuteSfx(GameStatePrefs.SfxOff);
 			initializated = true;
@@ -330,11 +330,11 @@ public class AudioController : MonoBehaviour
 
 	public void ResetMusicVolume()
 	{
-		if ((bool)musicLoop)
+		if (musicLoop != null)
 		{
 			musicLoop.volume = musicLoopVolume;
 		}
-		if ((bool)musicLoop2)
+		if (musicLoop2 != null)
 		{
 			musicLoop2.Stop();
 		}
@@ -416,18 +416,18 @@ public class AudioController : MonoBehaviour
 	private void PlayGameInternal(int num)
 	{
 		loop = true;
-		AudioClip musicGameLoop = GetMusicGameLoop(num);
-		if (musicGameLoop != this.musicAudioLoop)
+		AudioClip gameLoop = GetMusicGameLoop(num);
+		if (gameLoop != musicAudioLoop)
 		{
-			musicAudioIntro = this.musicGameIntro;
-			musicAudioLoop = musicGameLoop;
+			musicAudioIntro = musicGameIntro;
+			musicAudioLoop = gameLoop;
 			RestartMusic(0f);
 		}
 		else
 		{
-			if (!this.musicLoop.isPlaying)
+			if (!musicLoop.isPlaying)
 			{
-				this.musicLoop.Play();
+				musicLoop.Play();
 			}
 			ResetMusicVolume();
 		}
@@ -516,14 +516,14 @@ public class AudioController : MonoBehaviour
 		musicChanged = true;
 		musicAudioIntro = intro;
 		musicAudioLoop = loop;
-		iTween.StopByName(base.gameObject, "ChangeMusic");
-		iTween.ValueTo(base.gameObject, iTween.Hash("name", "ChangeMusic", "from", musicLoop.volume, "to", 0, "onupdatetarget", base.gameObject, "onupdate", "OnUpdateTransition", "oncompletetarget", base.gameObject, "oncomplete", "OnCompleteTransition", "time", musicTransitionTime, "easetype", iTween.EaseType.linear));
+		iTween.StopByName(gameObject, "ChangeMusic");
+		iTween.ValueTo(gameObject, iTween.Hash("name", "ChangeMusic", "from", musicLoop.volume, "to", 0, "onupdatetarget", gameObject, "onupdate", "OnUpdateTransition", "oncompletetarget", gameObject, "oncomplete", "OnCompleteTransition", "time", musicTransitionTime, "easetype", iTween.EaseType.linear));
 	}
 
 	public void ChangeMusicVolume(float finalVolume, float time)
 	{
-		iTween.StopByName(base.gameObject, "ChangeMusicVolume");
-		iTween.ValueTo(base.gameObject, iTween.Hash("name", "ChangeMusicVolume", "from", musicLoop.volume, "to", finalVolume, "onupdatetarget", base.gameObject, "onupdate", "OnUpdateMusicVolume2", "time", time, "easetype", iTween.EaseType.linear));
+		iTween.StopByName(gameObject, "ChangeMusicVolume");
+		iTween.ValueTo(gameObject, iTween.Hash("name", "ChangeMusicVolume", "from", musicLoop.volume, "to", finalVolume, "onupdatetarget", gameObject, "onupdate", "OnUpdateMusicVolume2", "time", time, "easetype", iTween.EaseType.linear));
 	}
 
 	public void OnUpdateMusicVolume2(float val)
@@ -546,19 +546,19 @@ public class AudioController : MonoBehaviour
 		{
 			musicLoop2.Stop();
 		}
-		bool flag = restartIfPlaying || musicLoop.clip != musicAudioLoop;
+		bool restartLoop = restartIfPlaying || musicLoop.clip != musicAudioLoop;
 		if (musicIntro != null && (restartIfPlaying || musicIntro.clip != musicAudioIntro))
 		{
 			musicIntro.Stop();
 		}
-		if (musicLoop != null && flag)
+		if (musicLoop != null && restartLoop)
 		{
 			musicLoop.Stop();
 		}
 		musicLoop.clip = musicAudioLoop;
 		musicLoop.volume = musicLoopVolume;
 		musicLoop.loop = loop;
-		iTween.Stop(base.gameObject);
+		iTween.Stop(gameObject);
 		if (musicAudioIntro != null)
 		{
 			musicIntro.clip = musicAudioIntro;
@@ -568,19 +568,19 @@ public class AudioController : MonoBehaviour
 			{
 				musicIntro.Play();
 			}
-			iTween.ValueTo(base.gameObject, iTween.Hash("name", "IntroVolume", "from", 0f, "to", 1f, "onupdatetarget", base.gameObject, "onupdate", "OnUpdateMusicVolume", "oncompletetarget", base.gameObject, "oncomplete", "OnCompleteIntro", "time", musicAudioIntro.length, "easetype", iTween.EaseType.linear));
+			iTween.ValueTo(gameObject, iTween.Hash("name", "IntroVolume", "from", 0f, "to", 1f, "onupdatetarget", gameObject, "onupdate", "OnUpdateMusicVolume", "oncompletetarget", gameObject, "oncomplete", "OnCompleteIntro", "time", musicAudioIntro.length, "easetype", iTween.EaseType.linear));
 			musicIntro.mute = MuteMusic;
 		}
 		else if (musicAudioLoop != null)
 		{
-			if (!musicLoopPaused && flag)
+			if (!musicLoopPaused && restartLoop)
 			{
 				musicLoop.Play();
 			}
 			if (transitionTime > 0f)
 			{
 				musicLoop.volume = 0f;
-				iTween.ValueTo(base.gameObject, iTween.Hash("name", "LoopVolume", "from", 0f, "to", 1f, "onupdatetarget", base.gameObject, "onupdate", "OnUpdateMusicVolume", "oncompletetarget", base.gameObject, "oncomplete", "OnCompleteIntro", "time", transitionTime, "easetype", iTween.EaseType.linear));
+				iTween.ValueTo(gameObject, iTween.Hash("name", "LoopVolume", "from", 0f, "to", 1f, "onupdatetarget", gameObject, "onupdate", "OnUpdateMusicVolume", "oncompletetarget", gameObject, "oncomplete", "OnCompleteIntro", "time", transitionTime, "easetype", iTween.EaseType.linear));
 			}
 		}
 		musicLoop.mute = MuteMusic;
@@ -665,7 +665,7 @@ public class AudioController : MonoBehaviour
 
 	public void PlayMenuSlice()
 	{
-		if (!(Time.time - lastSlicePlayedTime < 0.075f))
+		if (Time.time - lastSlicePlayedTime >= 0.075f)
 		{
 			float volume = soundSfxVolume;
 			if (audioMenu_Slice != null)
