@@ -15,7 +15,7 @@ public class GameOverController : GameStateController, IMainMenuCallback
         GameStateManager.Instance.AttachObserver(GameStateType.GAME_OVER, this);
         Debug.Log("AttachObserver");
 
-        delayToInput = 0.75f;
+        delayToInput = Constants.SHOW_DELAY_GAMEOVER;
     }
 
  	// Use this for initialization
