@@ -6,7 +6,7 @@ public class AnimationUVController : AnimatedTextureUV
 
 	public Sequence[] animations;
 
-	public AnimationUVController.OnAnimationFinishedDelegate onAnimationFinished;
+	public OnAnimationFinishedDelegate onAnimationFinished;
 
 	private Sequence currentAnim;
 

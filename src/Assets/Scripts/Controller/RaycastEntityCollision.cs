@@ -177,7 +177,7 @@ public class RaycastEntityCollision : IEntityCollision
 		{
 			if( _collider.bounds.min.y > collisionInfo.bounds.min.y )
 			{
-				float yFix = (float)(collisionInfo.bounds.max.y - _collider.bounds.min.y + collisionOffset);
+				float yFix = collisionInfo.bounds.max.y - _collider.bounds.min.y + collisionOffset;
 				
 				_entityGo.transform.position += new Vector3( 0f, yFix, 0f ) * 1f;
 			}
