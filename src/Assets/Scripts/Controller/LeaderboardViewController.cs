@@ -95,11 +95,11 @@ public class LeaderboardViewController : MenuController
 
         leaderboardInfo.Clear();
 
-        List<LeaderboardItemInfo> items = GetLeaderboardInfo();
+        List<LeaderboardItemInfo> info = GetLeaderboardInfo();
 
-        for (int i=0; i<this.items.Count; i++) {
-            LeaderboardItemViewController item = this.items[i];
-            item.Show(items[i], (i % 2) == 0, updateItemDelay * i);
+        for (int i=0; i<items.Count; i++) {
+            LeaderboardItemViewController item = items[i];
+            item.Show(info[i], (i % 2) == 0, updateItemDelay * i);
         }
 
         if (images != null) images.gameObject.SetActive(true);
@@ -109,12 +109,12 @@ public class LeaderboardViewController : MenuController
     {
         currentPageIndex = (currentPageIndex + 1) % pageCount;
         
-        List<LeaderboardItemInfo> items = GetLeaderboardInfo();
+        List<LeaderboardItemInfo> info = GetLeaderboardInfo();
 
         int itemsIndex = currentPageIndex * pageSize;
-        for (int i=0; i<this.items.Count; i++) {
-            LeaderboardItemViewController item = this.items[i];
-            item.ChangeItem(items[itemsIndex + i], updateItemDelay * i);
+        for (int i=0; i<items.Count; i++) {
+            LeaderboardItemViewController item = items[i];
+            item.ChangeItem(info[itemsIndex + i], updateItemDelay * i);
         }
 
     }
