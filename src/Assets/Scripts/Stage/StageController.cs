@@ -192,7 +192,7 @@ public class StageController : MonoBehaviour
             int offset = GetRealIndexOffset(index);
             if(Constants.RANDOM_MODE)
             {
-                info.ScoreToComplete = int.MaxValue+0;
+                info.ScoreToComplete = int.MaxValue;
                 info.Title = "RANDOM";
             }
             else
@@ -200,7 +200,7 @@ public class StageController : MonoBehaviour
                 info.Title = "STAGE_WITH_NUM";
                 if (info.Num >= MaxStageNum())
                 {
-                    info.ScoreToComplete = int.MaxValue+0;
+                    info.ScoreToComplete = int.MaxValue;
                 }
                 else
                 {
@@ -474,7 +474,7 @@ public class StageController : MonoBehaviour
         }
 
         // ToComplete/Completed
-        if (showingMenu && ((Constants.GAME_SCORE_MODE == GameScoreMode.HIGHSCORE)) && info.Unlocked && info.ScoreToComplete > 0 && info.ScoreToComplete < int.MaxValue+0)
+        if (showingMenu && (Constants.GAME_SCORE_MODE == GameScoreMode.HIGHSCORE) && info.Unlocked && info.ScoreToComplete > 0 && info.ScoreToComplete < int.MaxValue)
         {
             if (stageHighscoreMode && (info.Highscore >= info.ScoreToComplete))
             {
@@ -503,11 +503,11 @@ public class StageController : MonoBehaviour
         LocalizeText.SetLocalizedText(menuSelectedSubtitle.textMesh, info.Subtitle, new object[]{info.TileCount});
         if (menuBestNum != null && menuBest.visible)
         {
-            Utils.SetTextNumber(menuBestNum, (int)info.Highscore, 4, true, ref defaultFontSize_bestNum);
+            Utils.SetTextNumber(menuBestNum, info.Highscore, 4, true, ref defaultFontSize_bestNum);
         }
         if (menuToCompleteNum != null && menuToComplete.visible)
         {
-            Utils.SetTextNumber(menuToCompleteNum, (int)info.ScoreToComplete, 4, true, ref defaultFontSize_toComplete);
+            Utils.SetTextNumber(menuToCompleteNum, info.ScoreToComplete, 4, true, ref defaultFontSize_toComplete);
         }
     }
 

@@ -33,7 +33,7 @@ public class Bullet : MonoBehaviour
 	public void SetDirection (Vector3 dir)
 	{
 		direction = dir;
-		StraightMov sMov = this.gameObject.GetComponent<StraightMov> () as StraightMov;
+		StraightMov sMov = this.gameObject.GetComponent<StraightMov> ();
 		if (sMov != null) {
 			sMov.direction = dir;
 		}
@@ -69,7 +69,7 @@ public class Bullet : MonoBehaviour
 		}
 		if (explosion_prefab != null) {
 			// OnHit effect
-			Transform temp = Instantiate (explosion_prefab, transform.position, explosion_prefab.transform.localRotation) as Transform;
+			Instantiate (explosion_prefab, transform.position, explosion_prefab.transform.localRotation);
 		}
 		if (!indestructible) {
 			DestroyBullet (0);

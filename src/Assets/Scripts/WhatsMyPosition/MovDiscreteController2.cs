@@ -269,7 +269,7 @@ public class MovDiscreteController2 : MonoBehaviour
 		if (Input.touchCount > 0) {
 			for (int i = 0; i < Input.touchCount; i++) {
 				if (Input.GetTouch (i).phase == TouchPhase.Began) {
-					rNext = GetMovByTouch ((Vector3)Input.GetTouch (i).position);
+					rNext = GetMovByTouch (Input.GetTouch (i).position);
 					break;
 				}
 			}

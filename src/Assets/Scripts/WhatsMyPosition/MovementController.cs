@@ -129,7 +129,7 @@ public class MovementController : MonoBehaviour
 		this.horizontalInput = Input.GetAxis ("Horizontal");
 		this.verticalInput = Input.GetAxis ("Vertical");
 
-		float minAxis = (float)0.15;
+		float minAxis = 0.15f;
 		
 		this.horizontalInput = this.horizontalInput > 0 ? Mathf.Max (minAxis, this.horizontalInput) : 
 			this.horizontalInput < 0 ? Mathf.Min (-minAxis, this.horizontalInput) : 0;

@@ -20,7 +20,7 @@ public class SliderItem : MonoBehaviour
 
 	void Awake()
 	{
-		floatingMov = spriteRender.GetComponent<FloatingMov>() as FloatingMov;
+		floatingMov = spriteRender.GetComponent<FloatingMov>();
 		defaultSpritePos = spriteRender.transform.localPosition;
 		defaultTitlePos = titleText.transform.localPosition;
 	}

@@ -32,7 +32,7 @@ public class SliderMultipleController : MonoBehaviour
 		if(descriptionText != null)
 		{
 			fadeDescriptionText = 
-					descriptionText.GetComponent<FadeTextScript>() as FadeTextScript;
+					descriptionText.GetComponent<FadeTextScript>();
 		}
 	}
 

@@ -115,7 +115,7 @@ public class SliderMultipleItem : MonoBehaviour
 		if(descriptionText != null)
 		{
 			fadeDescriptionText = 
-					descriptionText.GetComponent<FadeTextScript>() as FadeTextScript;
+					descriptionText.GetComponent<FadeTextScript>();
 		}
 	}
 
