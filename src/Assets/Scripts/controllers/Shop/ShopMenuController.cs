@@ -46,11 +46,11 @@ public class ShopMenuController : MenuController {
 
 		List<IItemToBuy> buildInapps = new List<IItemToBuy>();
 
-		List<CoinsInapp> buildInapps2 = InappsManager.Instance.GetCoinsInapps();
+		List<CoinsInapp> coinsInapps = InappsManager.Instance.GetCoinsInapps();
 
-		for (int i = 0; i < buildInapps2.Count; i++)
+		for (int i = 0; i < coinsInapps.Count; i++)
 		{
-			CoinsInapp item = buildInapps2[i];
+			CoinsInapp item = coinsInapps[i];
 			buildInapps.Add(item);	
 		}
 
