@@ -495,7 +495,7 @@ public class PlayerInstanceController : MonoBehaviour
         isFlying = false;
         isFlyingUsed = false;
         movCtrl.allowFalling = true;
-        HudController.Instance.ShowMessage2("POWERUP_LOST_MSG", Color.white, 0f, jetpackPowerup.GetLocalizedName().ToUpper());
+        HudController.Instance.ShowLocalizedMessage("POWERUP_LOST_MSG", Color.white, 0f, jetpackPowerup.GetLocalizedName().ToUpper());
         if (flyingAnimation != null)
         {
             flyingAnimation.enabled = false;
@@ -531,7 +531,7 @@ public class PlayerInstanceController : MonoBehaviour
         helmetExplosion.Explode();
         ActiveHelmet(false);
         StageController.Instance.WaitForScore();
-        HudController.Instance.ShowMessage2("POWERUP_LOST_MSG", Color.white, 0.35f, helmetPowerup.GetLocalizedName().ToUpper());
+        HudController.Instance.ShowLocalizedMessage("POWERUP_LOST_MSG", Color.white, 0.35f, helmetPowerup.GetLocalizedName().ToUpper());
         helmetPowerup = null;
     }
 

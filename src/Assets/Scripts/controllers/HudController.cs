@@ -280,7 +280,7 @@ public class HudController : MonoBehaviour
 		xHudMessage.ScaleIn(msg, delay);
     }
 
-    public void ShowMessage2(string msgKey, Color color, float delay, params object[] msgArgs)
+    public void ShowLocalizedMessage(string msgKey, Color color, float delay, params object[] msgArgs)
     {
         if (xHudMessage == null)
         {
