@@ -433,7 +433,7 @@ public class StageController : MonoBehaviour
                 menuLocked.Show();
                 if (selectedItem > 0)
                 {
-                    LocalizeText.SetLocalizedText(menuSelectedInfoAnim.textMesh, "REACH_SCORE_TO_UNLOCK_IN_CLASSIC_MODE", new object[]{info.ScoreToComplete});
+                    LocalizeText.SetLocalizedText(menuSelectedInfoAnim.textMesh, "REACH_SCORE_TO_UNLOCK_IN_CLASSIC_MODE", info.ScoreToComplete);
                 }
                 else
                 {
@@ -499,8 +499,8 @@ public class StageController : MonoBehaviour
         }
 
         // Copy text to menu
-        LocalizeText.SetLocalizedText(menuSelectedTitle.textMesh, info.Title, new object[]{info.Num});
-        LocalizeText.SetLocalizedText(menuSelectedSubtitle.textMesh, info.Subtitle, new object[]{info.TileCount});
+        LocalizeText.SetLocalizedText(menuSelectedTitle.textMesh, info.Title, info.Num);
+        LocalizeText.SetLocalizedText(menuSelectedSubtitle.textMesh, info.Subtitle, info.TileCount);
         if (menuBestNum != null && menuBest.visible)
         {
             Utils.SetTextNumber(menuBestNum, info.Highscore, 4, true, ref defaultFontSize_bestNum);
