@@ -80,7 +80,7 @@ public class GameObjectPool : Pool<GameObject>
 
         if (pool.Count > 0)
         {
-            currGameObject = (GameObject)pool.Dequeue();
+            currGameObject = pool.Dequeue();
         }
         else
         {

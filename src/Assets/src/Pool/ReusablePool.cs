@@ -72,8 +72,6 @@ public class ReusablePool : Pool<GameObject>
             return null;
         }
 
-        bool returnToReusePool = true;
-        
         if (gameObjectPool.PooledObjectsCount() == 0)
         {
             //trying to reuse the last element from reusePool.
@@ -91,7 +89,7 @@ public class ReusablePool : Pool<GameObject>
         GameObject currGameObject = gameObjectPool.Get();
 
         //objects getted from the pool need to be added to list of "reusable" objects.
-        if(currGameObject != null && returnToReusePool)
+        if(currGameObject != null)
         {
             this.reusePool.Add(currGameObject);
         } 
