@@ -20,10 +20,6 @@ public class BonusController : MonoBehaviour, IMainMenuCallback
 	int[] coinsGiftAmounts = new int [] { 100, 150, 200};
 	CoinsPack coinPack = new CoinsPack(0);
 
-	public BonusController()
-	{
-	}
-
 	public void Awake()
 	{
 	}
@@ -149,8 +145,6 @@ public class BonusController : MonoBehaviour, IMainMenuCallback
 	private IEnumerator ShowStageDelayed(float delay, IItemToBuy gift = null)
 	{
 		yield return new WaitForSeconds(delay);
-
-		string title = string.Empty;
 
 		AudioController.Instance.PlayBonusMusic();
 		
