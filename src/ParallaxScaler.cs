@@ -52,8 +52,8 @@ public class ParallaxScaler : MonoBehaviour {
 
             if (this.relativeToViewport)
             {
-                Vector3 tti = cam.WorldToViewportPoint(t.transform.position);
-                this.tempY = tti.y;
+                Vector3 viewportPosition = cam.WorldToViewportPoint(t.transform.position);
+                this.tempY = viewportPosition.y;
             }
 
             if (this.tempY > this.maxY)
