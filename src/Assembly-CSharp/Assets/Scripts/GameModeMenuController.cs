@@ -23,7 +23,7 @@ public class GameModeMenuController : MenuController {
 
 		backButton.Show();	
 		randomGameButton.SetLocked(true);
-		LocalizeText.SetLocalizedText(randomGameButton.lockHelp.target, "COMPLETE_STAGE_TO_UNLOCK", new object[]{Constants.STAGE_TO_UNLOCK_RANDOM_MODE});
+		LocalizeText.SetLocalizedText(randomGameButton.lockHelp.target, "COMPLETE_STAGE_TO_UNLOCK", Constants.STAGE_TO_UNLOCK_RANDOM_MODE);
 
 		if (skullsButton != null && SkinsManager.Instance.CanBuySkin()){
 			skullsButton.SetText(Constants.UNLOCK_SKIN_RANDOM_COST.ToString());
