@@ -171,7 +171,7 @@ public class Collectable : MonoBehaviour, Poolable
         if (!canBeSpawnedOnPlayerPosition && itemSpawner.GetPlayerPosition() == itemSpawner.GetPositionByInstance(transform))
         {    
             itemSpawner.OnDestroyItem(transform);
-            PoolManager2.ReturnToPoolOrDestroy(gameObject);
+            PoolManager.ReturnToPoolOrDestroy(gameObject);
             yield break;
         }
                 
@@ -378,7 +378,7 @@ public class Collectable : MonoBehaviour, Poolable
             {
                 if (!IsFollowingTarget() || explodeOnTargetCollision)                
                 {
-                    GameObject go = PoolManager2.Spawn(collectPrefab.gameObject, transform.position);
+                    GameObject go = PoolManager.Spawn(collectPrefab.gameObject, transform.position);
                     go.transform.position = transform.position;
                 }
             } 
@@ -387,7 +387,7 @@ public class Collectable : MonoBehaviour, Poolable
         {
             if(destroyPrefab != null)
             {
-                GameObject go = PoolManager2.Spawn(destroyPrefab.gameObject, transform.position);
+                GameObject go = PoolManager.Spawn(destroyPrefab.gameObject, transform.position);
                 go.transform.position = transform.position;                
             }
         }
@@ -445,7 +445,7 @@ public class Collectable : MonoBehaviour, Poolable
         activated = false;  
         if(destroyDelay <= 0)
         {
-            PoolManager2.ReturnToPoolOrDestroy (gameObject);
+            PoolManager.ReturnToPoolOrDestroy (gameObject);
         }
         else
         {
@@ -459,13 +459,13 @@ public class Collectable : MonoBehaviour, Poolable
         {
             itemSpawner.OnDestroyItem(transform);                
         }
-        PoolManager2.ReturnToPoolOrDestroy (gameObject);
+        PoolManager.ReturnToPoolOrDestroy (gameObject);
     }
 
     IEnumerator DelayedDestroy(float delay)
     {
         yield return new WaitForSeconds(delay);
-        PoolManager2.ReturnToPoolOrDestroy (gameObject);
+        PoolManager.ReturnToPoolOrDestroy (gameObject);
     }
     
     /// <summary>

@@ -100,7 +100,7 @@ public class ExplosionController : MonoBehaviour {
                 v = positions[pos].position;
             }
             v += positionOffset;
-            PoolManager2.Spawn(this.explosionPrefab.gameObject, v, explosionPrefab.rotation);            
+            PoolManager.Spawn(this.explosionPrefab.gameObject, v, explosionPrefab.rotation);            
 
             if (shakeCamera && Constants.SHAKE_CAMERA_ON_EXPLOSION)
             {

@@ -318,6 +318,6 @@ public class Tile : MonoBehaviour, Poolable
 
 	private void OnExplosionCompleted()
 	{
-		PoolManager2.ReturnToPoolOrDestroy(gameObject);
+		PoolManager.ReturnToPoolOrDestroy(gameObject);
 	}
 }

@@ -15,6 +15,6 @@ public class ParticleSystemController : MonoBehaviour
 	{
 		yield return new WaitForSeconds( delay );
 		
-		PoolManager2.ReturnToPoolOrDestroy( gameObject );
+		PoolManager.ReturnToPoolOrDestroy( gameObject );
 	}
 }

@@ -9,11 +9,11 @@ public class PoolPreloader
         {
             if (preloaderInfo.reuseObjects)
             {
-                PoolManager2.AddPool(preloaderInfo.prefab, new ReusablePool(preloaderInfo.prefab, preloaderInfo.count));
+                PoolManager.AddPool(preloaderInfo.prefab, new ReusablePool(preloaderInfo.prefab, preloaderInfo.count));
             }
             else
             {
-                PoolManager2.AddPool(preloaderInfo.prefab, new GameObjectPool(preloaderInfo.prefab, preloaderInfo.count));
+                PoolManager.AddPool(preloaderInfo.prefab, new GameObjectPool(preloaderInfo.prefab, preloaderInfo.count));
             }
         }
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A prefab to preload into the PoolManager2: how many instances, and whether its pool reuses them (ReusablePool).
+/// A prefab to preload into the PoolManager: how many instances, and whether its pool reuses them (ReusablePool).
 /// </summary>
 public class PoolPreloaderInfo
 {

@@ -84,7 +84,7 @@ public class CoinCollectedScript : MonoBehaviour {
     {
         transform.SetParent(null);
         GameStateManager.Instance.AddCoins(coinsAmount);
-        PoolManager2.ReturnToPoolOrDestroy(gameObject);
+        PoolManager.ReturnToPoolOrDestroy(gameObject);
     }
 
     public static void GiveCoins(int amount, Vector3 position)
@@ -94,7 +94,7 @@ public class CoinCollectedScript : MonoBehaviour {
 
         for (int i = 0; i < amount; i++)
         {
-            GameObject temp = PoolManager2.Spawn(Global.Instance.coinCollectedPrefab);
+            GameObject temp = PoolManager.Spawn(Global.Instance.coinCollectedPrefab);
             CoinCollectedScript ccs = temp.GetComponent<CoinCollectedScript>();
             ccs.coinsAmount = 1;
             ccs.PlayAnimation(position, initDelay);

@@ -504,7 +504,7 @@ public class ItemSpawner : MonoBehaviour
     
     private Transform InternalSpawn(Transform prefab, bool showHelp, bool showShadow, int scoreMultiplier, bool destroyOnCollision, Vector3 position, float delayToActivate, bool canBeSpawnedAtPlayerPosition)
     {
-     	Transform item = PoolManager2.Spawn(prefab.gameObject, position).transform;
+     	Transform item = PoolManager.Spawn(prefab.gameObject, position).transform;
 		item.transform.position = position;
 		
 		Collectable controller = item.GetComponent<Collectable>();
@@ -569,7 +569,7 @@ public class ItemSpawner : MonoBehaviour
     {
      	if (i.itemInstance != null && destroyInstance)
     	{
-	    	PoolManager2.ReturnToPoolOrDestroy(i.itemInstance.gameObject);
+	    	PoolManager.ReturnToPoolOrDestroy(i.itemInstance.gameObject);
     	}
     	
     	// Clean the state manually.. trigger will call OnDestroyItem
@@ -594,7 +594,7 @@ public class ItemSpawner : MonoBehaviour
     	
  		foreach (Transform item in instances)
  		{
- 			if (item != null) PoolManager2.ReturnToPoolOrDestroy(item.gameObject);
+ 			if (item != null) PoolManager.ReturnToPoolOrDestroy(item.gameObject);
    		}
  		instances.Clear();
     }

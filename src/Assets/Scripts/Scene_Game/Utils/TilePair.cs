@@ -82,7 +82,7 @@ public class TilePair : MonoBehaviour
 
 	private Tile CreateTile(bool isTop)
 	{
-		GameObject go = PoolManager2.Spawn(tilePrefab.gameObject, transform.position, tilePrefab.rotation);
+		GameObject go = PoolManager.Spawn(tilePrefab.gameObject, transform.position, tilePrefab.rotation);
 		go.transform.parent = transform;
 
 		Tile tile = go.GetComponent<Tile>();
@@ -212,13 +212,13 @@ public class TilePair : MonoBehaviour
 		if (topTile != null)
 		{
 			ReleaseTopTile();
-			PoolManager2.ReturnToPoolOrDestroy(topTile.gameObject);
+			PoolManager.ReturnToPoolOrDestroy(topTile.gameObject);
 			topTile = null;
 		}
 
 		if (bottomTile != null)
 		{
-			PoolManager2.ReturnToPoolOrDestroy(bottomTile.gameObject);
+			PoolManager.ReturnToPoolOrDestroy(bottomTile.gameObject);
 			bottomTile = null;
 		}
 	}

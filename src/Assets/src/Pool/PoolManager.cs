@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Manages the pools of all the GameObjects in the scene.
 /// </summary>
-public class PoolManager2 : MonoBehaviour
+public class PoolManager : MonoBehaviour
 {
 
     private static Dictionary<GameObject, Pool<GameObject>> pools;
@@ -49,11 +49,11 @@ public class PoolManager2 : MonoBehaviour
                 Debug.Log("PoolManager: Using previous ~PoolManager object");
             }
 
-            PoolManager2 poolManagrComponent = poolManagerObject.GetComponent<PoolManager2>();
+            PoolManager poolManagrComponent = poolManagerObject.GetComponent<PoolManager>();
 
             if (poolManagrComponent == null)
             {
-                poolManagrComponent = poolManagerObject.AddComponent<PoolManager2>();
+                poolManagrComponent = poolManagerObject.AddComponent<PoolManager>();
             }
 
             DontDestroyOnLoad(poolManagerObject);
