@@ -195,7 +195,7 @@ public class Stage : MonoBehaviour
 			var distNear = Utils.IsNear(position, tileTr.position, minDist);
 			if (distNear)
 			{
-				resIndex = (int)i;
+				resIndex = i;
 			}
 		}
 		

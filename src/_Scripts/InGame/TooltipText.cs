@@ -28,9 +28,9 @@ public class ItemTooltipText : MonoBehaviour {
     
     protected virtual void UpdateTextPosition(Vector3 itemPosition)
     {
-        Vector3 pos2 = cam.WorldToViewportPoint(itemPosition);
-        pos2.y += yOffset;
-        transform.position = pos2;
+        Vector3 pos = cam.WorldToViewportPoint(itemPosition);
+        pos.y += yOffset;
+        transform.position = pos;
     }
     
     void Update()
@@ -80,16 +80,16 @@ public class ItemTooltipTextMesh : ItemTooltipText {
     
     protected override void UpdateTextPosition(Vector3 itemPosition)
     {
-        Vector3 pos2 = cam.WorldToViewportPoint(itemPosition);
-        pos2.y += yOffset;
-        pos2 = cam.ViewportToWorldPoint(pos2);
-        pos2.z = transform.position.z;
-        transform.position = pos2;
+        Vector3 pos = cam.WorldToViewportPoint(itemPosition);
+        pos.y += yOffset;
+        pos = cam.ViewportToWorldPoint(pos);
+        pos.z = transform.position.z;
+        transform.position = pos;
     }
     
     public override void SetText(string txt)
     {
-     	LocalizeText.SetLocalizedText(textMesh, txt, new object[0]);
+     	LocalizeText.SetLocalizedText(textMesh, txt);
     }
     
     public override void SetColor(Color c)

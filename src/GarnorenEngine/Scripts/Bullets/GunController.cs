@@ -47,7 +47,7 @@ public class GunController : MonoBehaviour {
     /// <returns>The bullet.</returns>
     protected virtual Transform SpawnBullet()
     {
-        Transform t = (Transform) AlneRio.Spawner.InstanceManager.Spawn(this.bulletPrefab, this.transform.position, this.transform.rotation);
+        Transform t = InstanceManager.Spawn(this.bulletPrefab, this.transform.position, this.transform.rotation);
         Bullet bullet = t.GetComponent<Bullet>();
         if(bullet != null && this.direction != Vector3.zero)
         {

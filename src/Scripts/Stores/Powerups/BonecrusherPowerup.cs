@@ -46,7 +46,7 @@ public class BonecrusherPowerup : Powerup
 		else if (this.type == PowerupType.SKIP_STAGE)
 		{
 			GameStateInfo gameInfo = GameStateManager.Instance.GetGameInfo();
-			return base.IsLocked() || (gameInfo.CurrentState == GameStateType.PLAYING && !(gameInfo.StageNum < StageController.Instance.MaxStageNum()));
+			return base.IsLocked() || (gameInfo.CurrentState == GameStateType.PLAYING && gameInfo.StageNum >= StageController.Instance.MaxStageNum());
 		}
 		else
 		{

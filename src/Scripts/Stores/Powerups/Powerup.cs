@@ -90,7 +90,7 @@ public class Powerup : MonoBehaviour, IItemToBuy
 
 	public object[] GetLockDescriptionParams() {
 		if (this.lockDescriptionParams == null) {
-			this.lockDescriptionParams = new object[2] { this.GetLocalizedName(), this.minScoreRequired };
+			this.lockDescriptionParams = new object[] { this.GetLocalizedName(), this.minScoreRequired };
 		} else {
 			this.lockDescriptionParams[0] = this.GetLocalizedName();
 			this.lockDescriptionParams[1] = this.minScoreRequired;
